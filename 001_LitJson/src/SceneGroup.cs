@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SceneGroup : ScriptableObject {
+
+    public Texture mTextureBG;
+
+    public Texture mTextureBottle;
+
+    public GameObject mCollider;
+}

@@ -9,7 +9,7 @@ public class GUIMultiLanguageItem : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        if(mType == EMultiLanguageItem.EMLIT_Label)
+        if(mType == EMultiLanguageItem.Text)
         {
           // Table strings hold a literal backslash-n, which is turned into a real line break here.
           this.GetComponent<UILabel>().text = OStringTable.GetString(mKey).Replace(@"\n","\n");

@@ -1,0 +1,50 @@
+// Stand-in for EasyMotion2D: sprites by name and rectangle, the sprite atlas, clips, animation and the renderer's named transforms.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace EasyMotion2D
+{
+    public class Sprite : ScriptableObject
+    {
+        public Rect imageRect;
+    }
+
+    public class SpriteAtlasAsset : ScriptableObject
+    {
+        public Sprite[] sprites = new Sprite[0];
+    }
+
+    public class SpriteAnimationClip : ScriptableObject
+    {
+        public float length = 1;
+    }
+
+    public class SpriteAnimation : MonoBehaviour
+    {
+        Dictionary<string, SpriteAnimationClip> mClips = new Dictionary<string, SpriteAnimationClip>();
+        float mPlayingUntil = -1;
+        public string playing;
+
+        public void AddClip(SpriteAnimationClip clip, string newName) { mClips[newName] = clip; }
+        /// <summary>A clip plays for its length; one never added (or a looping idle) leaves nothing playing.</summary>
+        public void Play(string name)
+        {
+            playing = name;
+            mClips.TryGetValue(name, out SpriteAnimationClip clip);
+            mPlayingUntil = clip != null ? Time.time + clip.length : -1;
+        }
+        public bool isPlaying { get { return Time.time < mPlayingUntil; } }
+    }
+
+    public class SpriteTransform
+    {
+        public string name;
+        public Sprite overrideSprite;
+    }
+
+    public class SpriteRenderer : MonoBehaviour
+    {
+        public List<SpriteTransform> transforms = new List<SpriteTransform>();
+        public SpriteTransform GetSpriteTransform(string name) { return transforms.Find(t => t.name == name); }
+    }
+}

@@ -389,7 +389,25 @@ public class CMonsterManager{
     //======================================================================取得主題滿足條件的物件
     public CMonster[] GetThemeConditionSatisfiedMonster(int themeIndex)
     {
-        return null;
+        TableManager.GetMonsterData(0);
+        CTheme theme = TableManager.GetThemeInfo(themeIndex);
+        List<CMonster> resultList = new List<CMonster>();
+        foreach (CMonster monster in TableManager.mMonsterDic.Values)
+        {
+            bool isInTheme = monster.mEnvironment == string.Empty;
+            foreach (string tempValue in monster.mEnvironmentList)
+            {
+                if (theme != null && theme.mThemeEnvironment.Contains("_" + tempValue + "_"))
+                {
+                    isInTheme = true;
+                }
+            }
+            if (isInTheme && monster.IsConditionSatisfied())
+            {
+                resultList.Add(monster);
+            }
+        }
+        return resultList.ToArray();
     }
     
     //======================================================================

@@ -48,8 +48,11 @@ namespace UnityEngine
         }
         public static Object[] FindObjectsOfType(Type type)
         {
-            return Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.mComponents)
-                .Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+            Object[] found = Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => new Object[] { g }.Concat(g.mComponents))
+                .Where(o => type.IsInstanceOfType(o)).ToArray();
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
         }
     }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -25,6 +26,8 @@ namespace UnityEngine
             Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1; Time.frameCount = 0;
             Input.Reset();
             Application.platform = RuntimePlatform.LinuxPlayer;
+            Directory.CreateDirectory(dataFolder);
+            Application.dataPath = dataFolder;
             Application.persistentDataPath = dataFolder;
             Application.mOpenedURLs.Clear();
             Physics.mTouching.Clear();

@@ -66,7 +66,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
+        public static string dataPath { get; internal set; } = AppContext.BaseDirectory;
         public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "game-data");
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;

@@ -21,6 +21,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, asset and setting: a fresh engine.</summary>
         public static void Reset(string dataFolder)
         {
+            foreach (GameObject root in mRoots.ToList()) DestroyNow(root);
             mRoots.Clear(); mDelayedDestroys.Clear(); mScenes.Clear(); mAssets.Clear(); mLoads.Clear(); mPendingAwake.Clear(); mAwoken.Clear();
             mBuilding = 0;
             Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1; Time.frameCount = 0;
@@ -30,6 +31,7 @@ namespace UnityEngine
             Application.dataPath = dataFolder;
             Application.persistentDataPath = dataFolder;
             Application.mOpenedURLs.Clear();
+            AndroidJavaClass.calls.Clear();
             Physics.mTouching.Clear();
             PlayerPrefs.Load();
         }

@@ -7,6 +7,8 @@ public static partial class Scenes
     public static void Register()
     {
         Host.RegisterScene("Title", Title);
+        Host.RegisterScene("GameMain", GameMain);
+        RegisterMainPrefabs();
     }
 
     public static GameObject Obj(string name, Transform parent, bool active = true)

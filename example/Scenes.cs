@@ -9,6 +9,7 @@ public static partial class Scenes
         Host.RegisterScene("Title", Title);
         Host.RegisterScene("GameMain", GameMain);
         RegisterMainPrefabs();
+        RegisterAtlas();
     }
 
     public static GameObject Obj(string name, Transform parent, bool active = true)

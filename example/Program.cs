@@ -22,6 +22,7 @@ public static class Program
             Console.WriteLine("> " + line);
             try { Command(line); }
             catch (Exception e) { Console.WriteLine("! " + e.Message); }
+            if (Host.quitRequested) break;
         }
         Host.SendToAll("OnApplicationQuit", null);
         return 0;

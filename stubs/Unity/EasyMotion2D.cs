@@ -26,12 +26,12 @@ namespace EasyMotion2D
         public string playing;
 
         public void AddClip(SpriteAnimationClip clip, string newName) { mClips[newName] = clip; }
-        /// <summary>A clip plays for its length; one never added (or a looping idle) leaves nothing playing.</summary>
+        /// <summary>An added clip plays for its length (a blank one for a second); a name never added leaves nothing playing.</summary>
         public void Play(string name)
         {
             playing = name;
             mClips.TryGetValue(name, out SpriteAnimationClip clip);
-            mPlayingUntil = clip != null ? Time.time + clip.length : -1;
+            mPlayingUntil = mClips.ContainsKey(name) ? Time.time + (clip != null ? clip.length : 1) : -1;
         }
         public bool isPlaying { get { return Time.time < mPlayingUntil; } }
     }

@@ -31,6 +31,7 @@ namespace UnityEngine
             Application.dataPath = dataFolder;
             Application.persistentDataPath = dataFolder;
             Application.mOpenedURLs.Clear();
+            Application.isQuitting = false;
             AndroidJavaClass.calls.Clear();
             Physics.mTouching.Clear();
             PlayerPrefs.Load();
@@ -42,6 +43,8 @@ namespace UnityEngine
             set { Resources.mFolder = value; }
         }
         public static RuntimePlatform platform { set { Application.platform = value; } }
+        /// <summary>Whether the game asked to quit (Application.Quit).</summary>
+        public static bool quitRequested { get { return Application.isQuitting; } }
 
         /// <summary>Registers a scene by name: build makes its objects and returns its root.</summary>
         public static void RegisterScene(string name, Func<GameObject> build) { mScenes[name] = build; }

@@ -72,7 +72,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage = SystemLanguage.Chinese;
         public static int targetFrameRate;
-        public static bool isQuitting;
+        internal static bool isQuitting;
         internal static List<string> mOpenedURLs = new List<string>();
         public static string loadedLevelName { get; internal set; }
 

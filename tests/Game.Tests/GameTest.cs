@@ -36,3 +36,51 @@ public abstract class GameTest : IDisposable
         try { Directory.Delete(Data, true); } catch (IOException) { }
     }
 }
+
+/// <summary>Tests that play in GameMain, entered as the title's start button does.</summary>
+public abstract class MainTest : GameTest
+{
+    protected static GameDataCenter Center { get { return GameDataCenter.Instance; } }
+    protected static GameMainManager Main { get { return GameMainManager.Instance; } }
+
+    protected static OMonster AddMonster(int id, int level = 1)
+    {
+        OMonster monster = CMonsterManager.Instance.GetMonster(id);
+        monster.mLevel = level;
+        Center.AddMonster(monster);
+        return monster;
+    }
+
+    protected static void GiveWater(int seconds = 900)
+    {
+        Center.mUseWaterTime = System.DateTime.Now;
+        Center.mUseWaterSeconds = seconds;
+        Center.mLastRefresh = System.DateTime.Now;
+    }
+
+    /// <summary>Enters GameMain with the tutorial over, unless a test keeps it on.</summary>
+    protected void EnterGame(bool tutorial = false)
+    {
+        Center.IsGameHelp = tutorial;
+        Click("IBtn_Start");
+        Run(0.2f);
+    }
+
+    /// <summary>Presses the mouse on an object's screen point for a frame (the screen centre is 0,0).</summary>
+    protected static void Press(GameObject go)
+    {
+        Vector3 p = go.transform.position;
+        Host.SetMouse(true, p.x + Screen.width / 2f, p.y + Screen.height / 2f);
+        Run(Program.Step);
+        Host.SetMouse(false, 0, 0);
+        Run(Program.Step);
+    }
+
+    protected static void ClickOK()
+    {
+        Click("MessageBox/Btn_OK");
+        Run(0.1f);
+    }
+
+    protected static string Message { get { return GlobalModule.Instance.mMessageBox.Label_Msg.text; } }
+}

@@ -10,6 +10,8 @@ public static partial class Scenes
         Host.RegisterScene("GameMain", GameMain);
         RegisterMainPrefabs();
         RegisterAtlas();
+        Host.RegisterScene("DemoTest", DemoTestScene);
+        RegisterDemoPrefabs();
     }
 
     public static GameObject Obj(string name, Transform parent, bool active = true)

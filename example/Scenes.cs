@@ -12,6 +12,10 @@ public static partial class Scenes
         RegisterAtlas();
         Host.RegisterScene("DemoTest", DemoTestScene);
         RegisterDemoPrefabs();
+        Host.RegisterScene("MiniGame_1", MiniGameOne);
+        Host.RegisterScene("MiniGame_2", MiniGameTwo);
+        Host.RegisterScene("MiniGame_3", MiniGameThree);
+        RegisterMiniGamePrefabs();
     }
 
     public static GameObject Obj(string name, Transform parent, bool active = true)

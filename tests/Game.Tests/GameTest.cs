@@ -76,6 +76,15 @@ public abstract class MainTest : GameTest
         Run(Program.Step);
     }
 
+    /// <summary>Presses the mouse at a screen point for a frame.</summary>
+    protected static void TapAt(float x, float y)
+    {
+        Host.SetMouse(true, x, y);
+        Run(Program.Step);
+        Host.SetMouse(false, x, y);
+        Run(Program.Step);
+    }
+
     protected static void ClickOK()
     {
         Click("MessageBox/Btn_OK");

@@ -76,6 +76,7 @@ public static partial class Scenes
         main.Label_Experience = Label("Label_Experience", t);
         main.Bar_Experience = Add<UISlider>("Bar_Experience", t);
         main.Label_Money = Label("Label_Money", t, "0");
+        Button("Group_Gold", t, m, "ShowGoldPanel", 200, 440, 120);
         main.Sprite_Coin = Add<UISprite>("Sprite_Coin", t).transform;
         main.Sprite_Coin.localPosition = new Vector3(200, 440, 0);
         main.Label_Tick = Label("Label_Tick", t);

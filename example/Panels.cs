@@ -20,6 +20,7 @@ public static partial class Scenes
         main.Panel_Monster_Info = MonsterInfo(t);
         main.Panel_Help_Pop = HelpPop(t);
         main.Panel_MiniGame = MiniGame(t);
+        Help(main.transform.parent);
         NetPanels(main);
     }
 
@@ -35,7 +36,7 @@ public static partial class Scenes
         string[] tabs = { "Food", "Scene", "Gold" };
         for (int i = 0; i < 3; i++)
         {
-            GameObject tab = Button("Group_" + tabs[i], shop.transform, s, "Show" + tabs[i], -200 + i * 200, 300);
+            GameObject tab = Button("Tab_" + tabs[i], shop.transform, s, "Show" + tabs[i], -200 + i * 200, 300);
             tags.Add(tab.GetComponent<UISprite>());
             tags.Add(Label("Label_Tab", tab.transform, tabs[i]));
         }
@@ -189,6 +190,20 @@ public static partial class Scenes
             group.Sprite_Heart_Move = Add<UISprite>("Sprite_Heart_Move", group.transform, false);
         }
         return panel;
+    }
+
+    /// <summary>The tutorial: a mask over the screen, a talk bubble, and a box whose tap moves on.</summary>
+    static void Help(Transform parent)
+    {
+        HelpManager help = Add<HelpManager>("HelpManager", parent);
+        help.Collider_Back = Obj("Collider_Back", help.transform);
+        Box(help.Collider_Back, 770, 1140).transform.localPosition = new Vector3(0, 0, -40);
+        help.Collider_Next = Button("Collider_Next", help.transform, help.gameObject, "OnNextStep");
+        help.Collider_Next.transform.localPosition = new Vector3(0, 0, -50);
+        help.Texture_Mask = Add<UITexture>("Texture_Mask", help.transform);
+        help.Sprite_Talk = Obj("Sprite_Talk", help.transform);
+        help.Back_Talk = Add<UISprite>("Back_Talk", help.Sprite_Talk.transform);
+        help.Label_Talk = Label("Label_Talk", help.Sprite_Talk.transform);
     }
 
     static void RegisterAtlas()

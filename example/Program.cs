@@ -65,7 +65,7 @@ public static class Program
                 Find(words[1]).SendMessage(words[2], arg, SendMessageOptions.DontRequireReceiver);
                 Run(Step, false);
                 break;
-            case "tap": Press(float.Parse(words[1]), float.Parse(words[2]), Step, true); break;
+            case "tap": Tap(float.Parse(words[1]), float.Parse(words[2])); break;
             case "hold": Press(float.Parse(words[1]), float.Parse(words[2]), float.Parse(words[3]), false); break;
             case "touch":
                 Host.SetTouches(new Vector2(float.Parse(words[1]), float.Parse(words[2])), new Vector2(float.Parse(words[3]), float.Parse(words[4])));
@@ -91,6 +91,9 @@ public static class Program
         Find(path).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
         Run(Step, false);
     }
+
+    /// <summary>Presses the mouse at a screen point for a frame and clicks what the raycast hits there.</summary>
+    public static void Tap(float x, float y) { Press(x, y, Step, true); }
 
     static void Press(float x, float y, float seconds, bool click)
     {

@@ -13,11 +13,11 @@ public class PanelTests : MainTest
         EnterGame();
         Click("IBtn_Shop");
         Assert.NotNull(Find("Panel_Shop/Panel_Food"));
-        Click("Group_Scene");
+        Click("Tab_Scene");
         Assert.Null(Find("Panel_Shop/Panel_Food"));
         Assert.NotNull(Find("Panel_Shop/Panel_Scene"));
         Assert.Equal(new[] { -5, 0, 0, 0, -5, 0 }, Main.Panel_Shop.mTagWiget.Select(w => w.depth));
-        Click("Group_Food");
+        Click("Tab_Food");
 
         Click("Btn_Food_2");
         Assert.Equal("0", LabelOf("Panel_Food_Info/Label_Count").text);
@@ -42,7 +42,7 @@ public class PanelTests : MainTest
     {
         EnterGame();
         Click("IBtn_Shop");
-        Click("Group_Scene");
+        Click("Tab_Scene");
         Assert.Equal("1/3", LabelOf("Panel_Scene/Label_Page").text);
         Assert.Equal("使用中", LabelOf("Btn_Scene_1/Label_Tips").text);
         Assert.Equal("未购买", LabelOf("Btn_Scene_2/Label_Tips").text);
@@ -87,7 +87,7 @@ public class PanelTests : MainTest
     {
         EnterGame();
         Click("IBtn_Shop");
-        Click("Group_Gold");
+        Click("Tab_Gold");
         Assert.Equal("10000", LabelOf("IBtn_Gold_1/Label_Gold").text);
         Assert.Equal("6", LabelOf("IBtn_Gold_1/Label_Money").text);
         Click("IBtn_Gold_1");
@@ -99,7 +99,7 @@ public class PanelTests : MainTest
         Host.platform = RuntimePlatform.Android;
         EnterGame();
         Click("IBtn_Shop");
-        Click("Group_Gold");
+        Click("Tab_Gold");
         Assert.Equal("3000", LabelOf("IBtn_Gold_1/Label_Gold").text);
         Assert.Equal("15", LabelOf("IBtn_Gold_4/Label_Money").text);
         Click("IBtn_Gold_2");

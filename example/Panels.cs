@@ -198,7 +198,7 @@ public static partial class Scenes
         HelpManager help = Add<HelpManager>("HelpManager", parent);
         help.Collider_Back = Obj("Collider_Back", help.transform);
         Box(help.Collider_Back, 770, 1140).transform.localPosition = new Vector3(0, 0, -40);
-        help.Collider_Next = Button("Collider_Next", help.transform, help.gameObject, "OnNextStep");
+        help.Collider_Next = Button("Collider_Next", help.transform, help.gameObject, "OnNextStep", 0, 0, 1140);
         help.Collider_Next.transform.localPosition = new Vector3(0, 0, -50);
         help.Texture_Mask = Add<UITexture>("Texture_Mask", help.transform);
         help.Sprite_Talk = Obj("Sprite_Talk", help.transform);

@@ -20,7 +20,7 @@ public static class Program
         {
             if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
             Console.WriteLine("> " + line);
-            try { Command(line); }
+            try { Command(line); VisitOpenedPages(); }
             catch (Exception e) { Console.WriteLine("! " + e.Message); }
             if (Host.quitRequested) break;
         }
@@ -75,6 +75,24 @@ public static class Program
             case "wait": Run(float.Parse(words[1]), true); break;
             case "show": Show(); break;
             default: Console.WriteLine("! unknown command " + words[0]); break;
+        }
+    }
+
+    static int mVisited;
+
+    /// <summary>The phone's part when the game opens a page: the browser visits it, then the game has focus again.</summary>
+    public static void VisitOpenedPages()
+    {
+        string[] urls = Application.openedURLs;
+        if (mVisited > urls.Length) mVisited = 0;
+        for (; mVisited < urls.Length; mVisited++)
+        {
+            WWW page = new WWW(urls[mVisited]);
+            while (!page.isDone) Run(Step, true);
+            Console.WriteLine("  visited " + urls[mVisited] + (page.error == null ? "" : ": " + page.error));
+            Host.SendToAll("OnApplicationFocus", false);
+            Host.SendToAll("OnApplicationFocus", true);
+            Run(Step, false);
         }
     }
 

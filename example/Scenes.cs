@@ -16,6 +16,7 @@ public static partial class Scenes
         Host.RegisterScene("MiniGame_2", MiniGameTwo);
         Host.RegisterScene("MiniGame_3", MiniGameThree);
         RegisterMiniGamePrefabs();
+        RegisterNetPrefabs();
     }
 
     public static GameObject Obj(string name, Transform parent, bool active = true)

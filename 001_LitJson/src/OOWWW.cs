@@ -73,7 +73,9 @@ public class OOWWW : MonoBehaviour
 
 	public int PostDataHash(System.Collections.Hashtable postHash)
 	{
-		return -1;
+		mPostCount++;
+		StartCoroutine(StartPostDataHash(mPostCount, postHash));
+		return mPostCount;
 	}
 
 	//使用Hash Post数据包

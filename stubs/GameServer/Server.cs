@@ -7,6 +7,7 @@ using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 public static class Server
@@ -27,15 +28,22 @@ public static class Server
         Start(args.Length > 0 ? int.Parse(args[0]) : 8765).Wait();
     }
 
-    /// <summary>Serves on 127.0.0.1:port until the process ends.</summary>
+    static WebApplication mApp;
+
+    /// <summary>Serves on 127.0.0.1:port until the process ends or Stop.</summary>
     public static Task Start(int port)
     {
         WebApplicationBuilder builder = WebApplication.CreateBuilder();
         builder.Logging.ClearProviders();
-        WebApplication app = builder.Build();
-        app.Run(Answer);
-        return app.RunAsync("http://127.0.0.1:" + port);
+        mApp = builder.Build();
+        mApp.Run(Answer);
+        mApp.Urls.Add("http://127.0.0.1:" + port);
+        mApp.StartAsync().Wait();
+        return mApp.WaitForShutdownAsync();
     }
+
+    /// <summary>The server goes down, as a server can.</summary>
+    public static void Stop() { mApp.StopAsync().Wait(); }
 
     /// <summary>Forgets every player, device, mail and shared egg.</summary>
     public static void Reset()

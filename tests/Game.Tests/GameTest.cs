@@ -12,8 +12,18 @@ public abstract class GameTest : IDisposable
     protected readonly StringWriter Log = new StringWriter();
     readonly TextWriter mConsole = Console.Out;
 
+    protected const int ServerPort = 18765;
+
+    /// <summary>The game server's stand-in serves the whole run; the proxy setting points the game's URLs at it.</summary>
+    static GameTest()
+    {
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ServerPort);
+        Server.Start(ServerPort);
+    }
+
     protected GameTest()
     {
+        Server.Reset();
         Console.SetOut(Log);
         Restart();
     }
@@ -63,7 +73,7 @@ public abstract class MainTest : GameTest
     {
         Center.IsGameHelp = tutorial;
         Click("IBtn_Start");
-        Run(0.2f);
+        Run(0.3f);
     }
 
     /// <summary>Presses the mouse on an object's screen point for a frame (the screen centre is 0,0).</summary>

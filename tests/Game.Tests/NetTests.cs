@@ -1,0 +1,237 @@
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class NetTests : MainTest
+{
+    /// <summary>Runs frames in step with the clock until the replies are in.</summary>
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++) Program.Run(Program.Step, true);
+        Assert.True(done());
+    }
+
+    /// <summary>Another player's client: posts a packet as OOWWW does and reads the reply.</summary>
+    static Hashtable Post(Hashtable post)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("post_hash", MiniJSON.jsonEncode(post));
+        WWW www = new WWW("http://game-server.example/MonsterCraftQQ/post_data.php", form);
+        Until(() => www.isDone);
+        return (Hashtable)MiniJSON.jsonDecode(www.text);
+    }
+
+    static void SignUp(string openid, string name)
+    {
+        Post(new Hashtable { { "command", "101" }, { "login_type", "2" }, { "player_openid", openid },
+            { "player_post_info", new Hashtable { { "player_openid", openid }, { "player_name", name } } } });
+    }
+
+    static ArrayList MailOf(string openid)
+    {
+        return (ArrayList)Post(new Hashtable { { "command", "210" }, { "player_openid", openid } })["item_list"];
+    }
+
+    void LoggedInGame(string openid = "me", string name = "Me")
+    {
+        SignUp(openid, name);
+        SignUp("bob", "Bob");
+        OOWWW.Instance.mPlayerOpenID = openid;
+        GiveWater();
+        EnterGame();
+        Until(() => Center.mNet_FriendList.Count == 1 && Center.mNet_HeadList["bob"] != null);
+    }
+
+    [Fact]
+    public void TheTitleLogsInAKnownPlayerAndOffersLoginToAnUnknownOne()
+    {
+        Until(() => Find("UITitle/Texture_Head") != null);
+        Assert.Equal("", GameDataCenter.Instance.mQQName);
+
+        SignUp("me", "Me");
+        OOWWW.Instance.mPlayerOpenID = "me";
+        Restart();
+        Until(() => Center.mQQName == "Me" && Center.mNet_HeadList["me"] != null);
+        Run(0.6f);
+        Assert.Equal("Me", GlobalModule.Instance.Panel_Welcome.Label_Name.text);
+        Assert.Equal(new Vector3(0, -70, 0), GlobalModule.Instance.Panel_Welcome.transform.localPosition);
+        Assert.Null(Find("UITitle/Texture_Head"));
+    }
+
+    [Fact]
+    public void DeviceLoginOpensThePageAndLogsInOnceItWasVisited()
+    {
+        Until(() => Find("IBtn_Login") != null);
+        Click("IBtn_Login");
+        Until(() => Application.openedURLs.Length == 1);
+        Assert.Contains("qq_device_login.php/?device_id=" + OOWWW.Instance.mDeviceID, Application.openedURLs[0]);
+        Assert.Equal("", OOWWW.Instance.mPlayerOpenID);
+
+        Program.VisitOpenedPages();
+        Until(() => Center.mQQName != "");
+        Assert.Equal("openid_1", OOWWW.Instance.mPlayerOpenID);
+        Assert.Null(Find("IBtn_Login"));
+        Find("UITitle").SendMessage("OnBtnLogin");
+        Until(() => Find("GameMain") != null);
+    }
+
+    [Fact]
+    public void PhoneSignInPostsTheNameAndOpenid()
+    {
+        GlobalModule.Instance.LoginUserInfo("Alice____________________oa1");
+        Until(() => Center.mQQName == "Alice");
+        Assert.Equal("oa1", OOWWW.Instance.mPlayerOpenID);
+        Assert.Equal("Alice", ((Hashtable)((ArrayList)Post(new Hashtable { { "command", "103" }, { "player_openid", "x" } })["friend_list"])[0])["player_name"]);
+    }
+
+    [Fact]
+    public void GameMainPostsTheLevelGetsFriendsAndMailAndAsksAgainAfterALogin()
+    {
+        Center.mLevel = 7;
+        LoggedInGame();
+        ArrayList bobsFriends = (ArrayList)Post(new Hashtable { { "command", "103" }, { "player_openid", "bob" } })["friend_list"];
+        Assert.Equal(7.0, ((Hashtable)bobsFriends[0])["player_level"]);
+
+        SignUp("carol", "Carol");
+        GlobalModule.Instance.LoginUserInfo("Me____________________me");
+        Until(() => Center.mNet_FriendList.Count == 2);
+    }
+
+    [Fact]
+    public void MailListsEggsAndCoinsAndUsingOnePutsItIntoTheGame()
+    {
+        LoggedInGame();
+        Post(new Hashtable { { "command", "214" }, { "player_openid", "bob" }, { "friend_id", "me" }, { "send_type", 0 },
+            { "egg_info", MiniJSON.jsonEncode(new Hashtable { { "player_openid", "bob" }, { "monster_id", "2" }, { "egg_id", "3" }, { "egg_generation", "4" } }) } });
+        Post(new Hashtable { { "command", "202" }, { "player_openid", "bob" }, { "friend_id", "me" },
+            { "money_info", new Hashtable { { "player_openid", "bob" }, { "send_money", 40 } } } });
+        Main.OpenPanelMail();
+        Click("Panel_Mail/IBtn_Refresh");
+        Until(() => Main.Panel_Mail.mItemList.Count(i => i.activeSelf) == 2);
+        GUIPanelMailItem egg = Main.Panel_Mail.mItemList[0].GetComponent<GUIPanelMailItem>();
+        Assert.Equal("来自\nBob", egg.Label_Info.text);
+        Assert.Equal("第4代", egg.Label_Generation.text);
+        Assert.Equal("X 40", Main.Panel_Mail.mItemList[1].GetComponent<GUIPanelMailItem>().Label_Money.text);
+
+        for (int i = 0; i < 12; i++) Main.AddSceneEgg(new OEgg { mEggID = 1 });
+        Center.mCanEggIncubation = false;
+        Click("GUI_Mail_Item(Clone)/IBtn_Use");
+        Assert.Equal("场景已满", Message);
+        ClickOK();
+        foreach (MonsterEggLogic e in Main.mEggList.ToArray()) Main.DeleteEgg(e);
+
+        Click("GUI_Mail_Item(Clone)/IBtn_Use");
+        Until(() => Center.mSceneEggList.Count == 1);
+        OEgg got = Center.mSceneEggList[0];
+        Assert.Equal(new object[] { 3, 2, 4, "_Bag_ID:bob_" }, new object[] { got.mEggID, got.mMotherID, got.mGeneration, got.mPropertyString });
+        Assert.Single(Main.Panel_Mail.mItemList, i => i.activeSelf);
+        Assert.Single(MailOf("me"));
+
+        int money = Center.mMoney;
+        Click("GUI_Mail_Item(Clone)/IBtn_Use");
+        Until(() => Center.mMoney == money + 40);
+        Assert.Empty(MailOf("me"));
+        Assert.Equal("没有邮件", Main.Panel_Mail.Label_Empty.text);
+    }
+
+    [Fact]
+    public void MailAndShareAskForLoginFirst()
+    {
+        EnterGame();
+        Main.OpenPanelMail();
+        Assert.Equal("请先登录", Message);
+        ClickOK();
+        Assert.Contains("qq_device_login.php/?device_id=", Application.openedURLs.Single());
+        Main.OpenPanelShare();
+        Assert.Equal("请先登录", Message);
+        Assert.Null(Find("Panel_Share_Pop"));
+    }
+
+    [Fact]
+    public void SharingAnEggHandsItsLinkToThePlatformAndSendingOneMailsTheFriend()
+    {
+        Host.platform = RuntimePlatform.Android;
+        LoggedInGame();
+        Main.AddSceneEgg(new OEgg { mEggID = 2, mMotherID = 1 });
+        Main.AddSceneEgg(new OEgg { mEggID = 5, mMotherID = 1, mGeneration = 3 });
+        Main.OpenPanelShare();
+        Run(Program.Step);
+        Assert.Equal("Bob", Find("IBtn_Friend(Clone)/Label_Name").GetComponent<UILabel>().text);
+        Click("IBtn_WechatSession");
+        Click("GUI_Scene_Egg(Clone)/IBtn_Share");
+        Until(() => Center.mSceneEggList.Count == 1);
+        string call = AndroidJavaClass.calls.Single(c => c.StartsWith("OnShareToWechatFriend"));
+        Assert.Contains("share_monster.php?egg_index=", call);
+        Assert.Contains("/EggFile/Egg_2.png", call);
+
+        Click("IBtn_Friend(Clone)/IBtn_Send");
+        Click("GUI_Scene_Egg(Clone)/IBtn_Share");
+        Until(() => Center.mSceneEggList.Count == 0);
+        Hashtable mail = (Hashtable)MailOf("bob").Cast<Hashtable>().Single();
+        Assert.Equal("1", mail["item_type"]);
+        Assert.Equal("5", ((Hashtable)MiniJSON.jsonDecode((string)mail["item_info"]))["egg_id"]);
+        Assert.Equal("me", mail["player_openid"]);
+    }
+
+    [Fact]
+    public void CollectingAFriendsCreatureSendsThemItsCoins()
+    {
+        OMonster monster = AddMonster(1, 3);
+        monster.mPropertyString = "_Bag_ID:bob_";
+        LoggedInGame();
+        Click("IBtn_Hand");
+        MonsterLogic logic = Main.mMonsterList[0];
+        logic.transform.localPosition = Vector3.zero;
+        Press(logic.gameObject);
+        Until(() => MailOf("bob").Count == 1);
+        Hashtable coins = (Hashtable)MiniJSON.jsonDecode((string)((Hashtable)MailOf("bob")[0])["item_info"]);
+        Assert.Equal(30.0, coins["send_money"]);
+    }
+
+    [Fact]
+    public void TheOlderClientListsSharedEggsAndUsingOnePutsItIntoTheScene()
+    {
+        LoggedInGame();
+        Post(new Hashtable { { "command", "201" }, { "player_openid", "bob" },
+            { "egg_info", new Hashtable { { "player_openid", "bob" }, { "monster_id", 4 }, { "egg_id", 6 }, { "egg_generation", 2 } } } });
+        GUIPanelShare share = Main.transform.Find("Panel_Share").GetComponent<GUIPanelShare>();
+        share.ShowPanel();
+        Click("Panel_Share/IBtn_TabShare");
+        Until(() => Find("GUI_Share_Egg(Clone)") != null);
+        Run(Program.Step);
+        Assert.Equal("2代", Find("GUI_Share_Egg(Clone)/Label_Generation").GetComponent<UILabel>().text);
+        Assert.NotEqual("0", PlayerPrefs.GetString("DeviceID"));
+
+        Click("GUI_Share_Egg(Clone)/IBtn_Use");
+        Assert.Equal("Use it??", Message);
+        ClickOK();
+        Until(() => Center.mSceneEggList.Count == 1);
+        Assert.Equal(new object[] { 6, 4, 2 }, new object[] { Center.mSceneEggList[0].mEggID, Center.mSceneEggList[0].mMotherID, Center.mSceneEggList[0].mGeneration });
+        Run(Program.Step);
+        Assert.Null(Find("GUI_Share_Egg(Clone)"));
+    }
+
+    class Probe : MonoBehaviour
+    {
+        public Hashtable reply;
+        void OOWWWRet(Hashtable table) { reply = table; }
+    }
+
+    [Fact]
+    public void AFailedPostReachesOOWWWRetWithState1AndChangesNothing()
+    {
+        LoggedInGame();
+        Probe probe = Scenes.Add<Probe>("Probe", null);
+        Server.Stop();
+        try
+        {
+            int id = OOWWW.Instance.RequestGetFriend();
+            Until(() => probe.reply != null && (int)probe.reply["post_index"] == id);
+            Assert.Equal(1, probe.reply["post_state"]);
+            Assert.Single(Center.mNet_FriendList);
+        }
+        finally { Server.Start(ServerPort); }
+    }
+}

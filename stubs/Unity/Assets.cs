@@ -55,8 +55,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Transform transform { get { return collider.transform; } }
-        public Vector3 point { get; internal set; }
     }
 
     /// <summary>Maps a screen point to world: the screen centre is 0,0.</summary>
@@ -109,7 +107,7 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
         {
             Collider best = Active().Where(c => c.Holds(ray.origin)).OrderBy(c => c.transform.position.z).FirstOrDefault();
-            hit = new RaycastHit { collider = best, point = ray.origin };
+            hit = new RaycastHit { collider = best };
             return best != null;
         }
 

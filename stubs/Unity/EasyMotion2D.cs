@@ -23,13 +23,11 @@ namespace EasyMotion2D
     {
         Dictionary<string, SpriteAnimationClip> mClips = new Dictionary<string, SpriteAnimationClip>();
         float mPlayingUntil = -1;
-        public string playing;
 
         public void AddClip(SpriteAnimationClip clip, string newName) { mClips[newName] = clip; }
         /// <summary>An added clip plays for its length (a blank one for a second); a name never added leaves nothing playing.</summary>
         public void Play(string name)
         {
-            playing = name;
             mClips.TryGetValue(name, out SpriteAnimationClip clip);
             mPlayingUntil = mClips.ContainsKey(name) ? Time.time + (clip != null ? clip.length : 1) : -1;
         }

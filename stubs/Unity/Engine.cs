@@ -99,13 +99,6 @@ namespace UnityEngine
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return mComponents.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.mDestroyed); }
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
-        public T[] GetComponentsInChildren<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Transform t in transform.Walk()) list.AddRange(t.gameObject.mComponents.OfType<T>());
-            return list.ToArray();
-        }
 
         public static GameObject Find(string name)
         {
@@ -136,10 +129,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.Log("SendMessage " + methodName + " has no receiver on " + name);
         }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            foreach (Transform t in transform.Walk()) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
     }
 
     public class Component : Object
@@ -149,11 +138,8 @@ namespace UnityEngine
         public Transform transform { get { return mGameObject.transform; } }
         public Collider collider { get { return mGameObject.collider; } }
         public override string name { get { return mGameObject.name; } set { mGameObject.name = value; } }
-        public string tag { get; set; }
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-        public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
         public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
@@ -185,8 +171,6 @@ namespace UnityEngine
             }
         }
         public Transform root { get { return mParent == null ? this : mParent.root; } }
-        public int childCount { get { return mChildren.Count; } }
-        public Transform GetChild(int i) { return mChildren[i]; }
         public IEnumerator GetEnumerator() { return mChildren.ToList().GetEnumerator(); }
         internal IEnumerable<Transform> Walk()
         {
@@ -264,7 +248,6 @@ namespace UnityEngine
         }
         public void CancelInvoke() { mInvokes.Clear(); }
         public void CancelInvoke(string methodName) { mInvokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return mInvokes.Any(i => i.method == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -278,9 +261,5 @@ namespace UnityEngine
             MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopAllCoroutines() { mCoroutines.Clear(); }
-        public void StopCoroutine(string methodName) { mCoroutines.Clear(); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -76,14 +76,13 @@ namespace UnityEngine
         public static void SetMouse(bool down, float x, float y)
         {
             Input.mMouseDown = down && !Input.mMouse;
-            Input.mMouseUp = !down && Input.mMouse;
             Input.mMouse = down;
             Input.mousePosition = new Vector3(x, y, 0);
         }
         public static void PressKey(KeyCode key) { Input.mKeysDown.Add(key); }
         public static void SetTouches(params Vector2[] points)
         {
-            Input.touches = points.Select((p, i) => new Touch { fingerId = i, position = p, phase = TouchPhase.Began }).ToArray();
+            Input.touches = points.Select(p => new Touch { position = p }).ToArray();
         }
 
         /// <summary>Sends a message (OnApplicationQuit, OnApplicationPause, OnApplicationFocus) to every active object.</summary>
@@ -98,7 +97,6 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += deltaTime;
             Time.frameCount++;
 
             List<MonoBehaviour> behaviours = Behaviours().ToList();

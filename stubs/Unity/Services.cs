@@ -11,23 +11,19 @@ namespace UnityEngine
         public static float time;
         public static float deltaTime;
         public static float timeScale = 1;
-        public static float realtimeSinceStartup;
-        public static int frameCount;
+        internal static int frameCount;
     }
 
-    public enum KeyCode { None, Escape, Q, M, L, Space, Return, A, B, C, D }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { None, Escape, Q, M, L }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public TouchPhase phase;
     }
 
     public static class Input
     {
-        internal static bool mMouse, mMouseDown, mMouseUp;
+        internal static bool mMouse, mMouseDown;
         internal static HashSet<KeyCode> mKeysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
         public static Touch[] touches = new Touch[0];
@@ -35,10 +31,9 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) { return button == 0 && mMouse; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mMouseDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && mMouseUp; }
         public static bool GetKeyDown(KeyCode key) { return mKeysDown.Contains(key); }
 
-        internal static void EndFrame() { mMouseDown = false; mMouseUp = false; mKeysDown.Clear(); touches = new Touch[0]; }
+        internal static void EndFrame() { mMouseDown = false; mKeysDown.Clear(); touches = new Touch[0]; }
         internal static void Reset() { EndFrame(); mMouse = false; mousePosition = Vector3.zero; }
     }
 
@@ -56,8 +51,8 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier = "device-" + Environment.MachineName;
     }
 
-    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, LinuxPlayer, OSXEditor, WindowsEditor, IPhonePlayer, Android }
-    public enum SystemLanguage { Chinese, English, ChineseSimplified, ChineseTraditional, Unknown }
+    public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
+    public enum SystemLanguage { Chinese, English }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -74,7 +69,6 @@ namespace UnityEngine
         public static int targetFrameRate;
         internal static bool isQuitting;
         internal static List<string> mOpenedURLs = new List<string>();
-        public static string loadedLevelName { get; internal set; }
 
         /// <summary>There is no browser: the URL is logged and kept for the host to read.</summary>
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); mOpenedURLs.Add(url); }
@@ -89,7 +83,6 @@ namespace UnityEngine
             Host.mLoads.Add(new KeyValuePair<AsyncOperation, Action>(op, () =>
             {
                 foreach (GameObject go in Host.mRoots.Where(r => !r.mKeep).ToList()) Host.DestroyNow(go);
-                loadedLevelName = levelName;
                 Host.Build(Host.mScenes[levelName]);
             }));
             return op;
@@ -155,17 +148,11 @@ namespace UnityEngine
         public static float GetFloat(string key) { return GetFloat(key, 0); }
         public static float GetFloat(string key, float defaultValue) { return mValues.TryGetValue(key, out string v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
         public static void SetFloat(string key, float value) { mValues[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
-        public static int GetInt(string key, int defaultValue) { return mValues.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue; }
-        public static void SetInt(string key, int value) { mValues[key] = value.ToString(); }
-        public static bool HasKey(string key) { return mValues.ContainsKey(key); }
-        public static void DeleteAll() { mValues.Clear(); }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
-        public static void LogError(object message) { Console.WriteLine(message); }
     }
 
     /// <summary>Stands in for the Java activity: remembers each static call; a purchase is answered unpaid.</summary>

@@ -12,19 +12,16 @@ namespace UnityEngine
     {
         internal List<KeyValuePair<string, string>> mFields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { mFields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient mClient = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Task<byte[]> mTask;
-        public string url { get; private set; }
 
         public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             if (url.StartsWith("file://")) url = new Uri(url).LocalPath;
             if (!url.Contains("://")) { string path = url; mTask = Task.Run(() => File.ReadAllBytes(path)); return; }
             mTask = form == null ? mClient.GetByteArrayAsync(url) : Post(url, form);
@@ -52,6 +49,5 @@ namespace UnityEngine
                 return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]);
             }
         }
-        public void Dispose() { }
     }
 }

@@ -37,7 +37,8 @@ public class iTween : MonoBehaviour
 
     public static void Stop(GameObject target)
     {
-        foreach (iTween tween in target.GetComponentsInChildren<iTween>()) Destroy(tween);
+        iTween tween = target.GetComponent<iTween>();
+        if (tween != null) Destroy(tween);
     }
 
     void Update()

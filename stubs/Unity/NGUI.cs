@@ -43,7 +43,6 @@ public class UISlider : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    public string value = "";
 }
 
 public class UISpriteData

@@ -143,30 +143,31 @@ public abstract class UITweener : MonoBehaviour
     }
 }
 
-public class TweenPosition : UITweener
+/// <summary>A tween of a transform's vector.</summary>
+public abstract class TweenVector : UITweener
 {
     public Vector3 from, to;
-    protected override void Capture() { from = transform.localPosition; }
-    protected override void Sample(float f, bool finished) { transform.localPosition = finished ? to : Vector3.Lerp(from, to, f); }
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+    protected abstract Vector3 value { get; set; }
+    protected override void Capture() { from = value; }
+    protected override void Sample(float f, bool finished) { value = finished ? to : Vector3.Lerp(from, to, f); }
+    protected static T Begin<T>(GameObject go, float duration, Vector3 to) where T : TweenVector
     {
-        TweenPosition t = go.GetComponent<TweenPosition>() ?? go.AddComponent<TweenPosition>();
-        t.to = pos;
-        return Begin<TweenPosition>(go, duration);
+        T t = go.GetComponent<T>() ?? go.AddComponent<T>();
+        t.to = to;
+        return Begin<T>(go, duration);
     }
 }
 
-public class TweenScale : UITweener
+public class TweenPosition : TweenVector
 {
-    public Vector3 from, to;
-    protected override void Capture() { from = transform.localScale; }
-    protected override void Sample(float f, bool finished) { transform.localScale = finished ? to : Vector3.Lerp(from, to, f); }
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        TweenScale t = go.GetComponent<TweenScale>() ?? go.AddComponent<TweenScale>();
-        t.to = scale;
-        return Begin<TweenScale>(go, duration);
-    }
+    protected override Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
+    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos) { return Begin<TweenPosition>(go, duration, pos); }
+}
+
+public class TweenScale : TweenVector
+{
+    protected override Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
+    public static TweenScale Begin(GameObject go, float duration, Vector3 scale) { return Begin<TweenScale>(go, duration, scale); }
 }
 
 public class TweenAlpha : UITweener

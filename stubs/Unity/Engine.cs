@@ -139,10 +139,7 @@ namespace UnityEngine
         public Collider collider { get { return mGameObject.collider; } }
         public override string name { get { return mGameObject.name; } set { mGameObject.name = value; } }
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
         public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -246,7 +243,6 @@ namespace UnityEngine
         {
             mInvokes.Add(new Invocation { method = methodName, time = Time.time + time, repeat = repeatRate });
         }
-        public void CancelInvoke() { mInvokes.Clear(); }
         public void CancelInvoke(string methodName) { mInvokes.RemoveAll(i => i.method == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -255,11 +251,6 @@ namespace UnityEngine
             mCoroutines.Add(co);
             Host.Step(co);
             return co;
-        }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
     }
 }

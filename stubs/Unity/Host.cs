@@ -144,7 +144,6 @@ namespace UnityEngine
             object y = co.mRoutine.Current;
             if (y is WaitForSeconds w) { float until = Time.time + w.mSeconds; co.mWait = () => Time.time >= until; }
             else if (y is WWW www) co.mWait = () => www.isDone;
-            else if (y is AsyncOperation op) co.mWait = () => op.isDone;
             else { int frame = Time.frameCount; co.mWait = () => Time.frameCount > frame; }
         }
 

@@ -14,7 +14,7 @@ public static class Server
 {
     class Player { public string openid, name, playerId; public int level = 1; }
     class Mail { public string itemId, owner, type, info, sender; }
-    class SharedEgg { public string index, eggId, monsterId, generation, owner, time; public bool taken; }
+    class SharedEgg { public string index, eggId, monsterId, generation, time; public bool taken; }
 
     static readonly object mLock = new object();
     static List<Player> mPlayers = new List<Player>();
@@ -119,13 +119,13 @@ public static class Server
         mMails.Add(new Mail { itemId = mNext.ToString(), owner = owner, type = type, info = info, sender = sender });
     }
 
-    static string ShareEgg(JsonObject egg, string owner)
+    static string ShareEgg(JsonObject egg)
     {
         mNext++;
         mEggs.Add(new SharedEgg
         {
             index = mNext.ToString(), eggId = Text(egg["egg_id"]), monsterId = Text(egg["monster_id"]),
-            generation = Text(egg["egg_generation"]), owner = owner, time = DateTime.Now.ToString("yyyy-MM-dd HH:mm")
+            generation = Text(egg["egg_generation"]), time = DateTime.Now.ToString("yyyy-MM-dd HH:mm")
         });
         return mNext.ToString();
     }
@@ -159,7 +159,7 @@ public static class Server
                 reply["player_openid"] = mDevices.TryGetValue(Text(post["device_id"]), out string bound) ? bound : "";
                 break;
             case "201":
-                reply["egg_index"] = ShareEgg(post["egg_info"].AsObject(), openid);
+                reply["egg_index"] = ShareEgg(post["egg_info"].AsObject());
                 break;
             case "202":
                 AddMail(Text(post["friend_id"]), "2", post["money_info"].ToJsonString(), openid);
@@ -188,7 +188,7 @@ public static class Server
         return player;
     }
 
-    /// <summary>Commands of the older client that posts player_id (MonsterCraftNet).</summary>
+    /// <summary>Commands of the older client that posts player_id (MonsterCraftNet): the game calls its shared-egg list and recycle.</summary>
     static JsonObject OldCommand(JsonObject post)
     {
         string command = Text(post["command"]);
@@ -197,16 +197,6 @@ public static class Server
         JsonObject reply = new JsonObject { ["command"] = command, ["res_code"] = 1, ["player_id"] = playerId };
         switch (command)
         {
-            case "201":
-                reply["egg_index"] = ShareEgg(JsonNode.Parse(Text(post["egg_info"])).AsObject(), playerId);
-                break;
-            case "210":
-                reply["item_list"] = MailList(playerId).ToJsonString();
-                break;
-            case "211":
-                reply["item_id"] = Text(post["item_id"]);
-                reply["res_code"] = mMails.RemoveAll(m => m.owner == playerId && m.itemId == Text(post["item_id"])) > 0 ? 1 : 2;
-                break;
             case "212":
                 reply["egg_list"] = new JsonArray(mEggs.Where(e => !e.taken).Select(e => (JsonNode)new JsonObject
                 {
@@ -219,9 +209,6 @@ public static class Server
                 if (egg != null) egg.taken = true;
                 reply["res_code"] = egg != null ? 1 : 2;
                 reply["egg_index"] = Text(post["egg_index"]);
-                break;
-            case "214":
-                AddMail(Text(post["friend_id"]), "1", Text(post["egg_info"]), playerId);
                 break;
             default:
                 reply["res_code"] = 0;

@@ -32,7 +32,6 @@ public static class Program
     public static void Boot(string dataFolder, string scene)
     {
         Host.Reset(dataFolder);
-        Host.resourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
         Scenes.Register();
         if (scene != null) Application.LoadLevelAsync(scene);
         else Host.Build(Scenes.Boot);
@@ -83,7 +82,7 @@ public static class Program
     /// <summary>The phone's part when the game opens a page: the browser visits it, then the game has focus again.</summary>
     public static void VisitOpenedPages()
     {
-        string[] urls = Application.openedURLs;
+        string[] urls = Host.openedURLs;
         if (mVisited > urls.Length) mVisited = 0;
         for (; mVisited < urls.Length; mVisited++)
         {

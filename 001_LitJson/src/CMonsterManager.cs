@@ -402,7 +402,7 @@ public class CMonsterManager{
                     isInTheme = true;
                 }
             }
-            if (isInTheme && monster.IsConditionSatisfied())
+            if (isInTheme && monster.IsConditionSatisfied() && monster.mMonsterType == 1)
             {
                 resultList.Add(monster);
             }

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public string text { get; private set; }
         public TextAsset(string text) { this.text = text; }
-        public override string ToString() { return text; }
     }
 
     public class AudioClip : Object

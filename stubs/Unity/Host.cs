@@ -15,6 +15,7 @@ namespace UnityEngine
         internal static Dictionary<string, Func<GameObject>> mScenes = new Dictionary<string, Func<GameObject>>();
         internal static Dictionary<string, Object> mAssets = new Dictionary<string, Object>();
         internal static List<KeyValuePair<AsyncOperation, Action>> mLoads = new List<KeyValuePair<AsyncOperation, Action>>();
+        internal static List<string> mOpenedURLs = new List<string>();
         static int mBuilding;
         static List<Component> mPendingAwake = new List<Component>();
 
@@ -30,18 +31,17 @@ namespace UnityEngine
             Directory.CreateDirectory(dataFolder);
             Application.dataPath = dataFolder;
             Application.persistentDataPath = dataFolder;
-            Application.mOpenedURLs.Clear();
+            mOpenedURLs.Clear();
             Application.isQuitting = false;
-            AndroidJavaClass.calls.Clear();
+            androidCalls.Clear();
             Physics.mTouching.Clear();
             PlayerPrefs.Load();
         }
 
-        public static string resourcesFolder
-        {
-            get { return Resources.mFolder; }
-            set { Resources.mFolder = value; }
-        }
+        /// <summary>The pages the game opened (Application.OpenURL), in order.</summary>
+        public static string[] openedURLs { get { return mOpenedURLs.ToArray(); } }
+        /// <summary>Each static call the game made on the Java activity (AndroidJavaClass.CallStatic).</summary>
+        public static List<string> androidCalls = new List<string>();
         public static RuntimePlatform platform { set { Application.platform = value; } }
         /// <summary>Whether the game asked to quit (Application.Quit).</summary>
         public static bool quitRequested { get { return Application.isQuitting; } }

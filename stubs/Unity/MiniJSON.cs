@@ -55,7 +55,6 @@ public class MiniJSON
                 JsonArray a = new JsonArray();
                 foreach (object item in l) a.Add(ToNode(item));
                 return a;
-            case char c: return JsonValue.Create(c.ToString());
             default: return JsonValue.Create(System.Convert.ToDouble(value));
         }
     }

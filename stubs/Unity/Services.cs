@@ -37,7 +37,7 @@ namespace UnityEngine
         internal static void Reset() { EndFrame(); mMouse = false; mousePosition = Vector3.zero; }
     }
 
-    public enum SleepTimeout { NeverSleep = -1, SystemSetting = -2 }
+    public enum SleepTimeout { NeverSleep = -1 }
 
     public static class Screen
     {
@@ -68,11 +68,9 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage = SystemLanguage.Chinese;
         public static int targetFrameRate;
         internal static bool isQuitting;
-        internal static List<string> mOpenedURLs = new List<string>();
 
         /// <summary>There is no browser: the URL is logged and kept for the host to read.</summary>
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); mOpenedURLs.Add(url); }
-        public static string[] openedURLs { get { return mOpenedURLs.ToArray(); } }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); Host.mOpenedURLs.Add(url); }
         public static void Quit() { isQuitting = true; }
 
         public static bool CanStreamedLevelBeLoaded(string levelName) { return Host.mScenes.ContainsKey(levelName); }
@@ -158,12 +156,11 @@ namespace UnityEngine
     /// <summary>Stands in for the Java activity: remembers each static call; a purchase is answered unpaid.</summary>
     public class AndroidJavaClass
     {
-        public static List<string> calls = new List<string>();
         string mClassName;
         public AndroidJavaClass(string className) { mClassName = className; }
         public void CallStatic(string methodName, params object[] args)
         {
-            calls.Add(methodName + "(" + string.Join(", ", args) + ")");
+            Host.androidCalls.Add(methodName + "(" + string.Join(", ", args) + ")");
             if (methodName == "BuyItem") Host.SendToAll("OnBuyFailed", null);
         }
     }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, spring }
+    public enum EaseType { linear }
 
     Vector3[] mPoints;
     bool mIsLocal;

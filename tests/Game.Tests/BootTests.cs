@@ -117,11 +117,11 @@ public class BootTests : GameTest
     [Fact]
     public void PlatformBridgeCallsTheActivityOnlyOnAndroid()
     {
-        AndroidJavaClass.calls.Clear();
+        Host.androidCalls.Clear();
         PlatformManager.ShareToWechat("link", "image.png");
         PlatformManager.Login();
         UMengManager.UMengEvent(EUMengEvent.Born_Egg, "1");
-        Assert.Empty(AndroidJavaClass.calls);
+        Assert.Empty(Host.androidCalls);
 
         Host.platform = RuntimePlatform.Android;
         PlatformManager.ShareToWechat("link", "image.png");
@@ -130,7 +130,7 @@ public class BootTests : GameTest
         PlatformManager.Login();
         UMengManager.UMengEvent(EUMengEvent.Born_Egg, "1");
         Assert.Equal(new[] { "OnShareToWechat(link, image.png)", "OnShareToWechatFriend(link, image.png)",
-            "OnShareToWeibo(link, image.png)", "OnLogin()", "UMengEvent(Born_Egg, 1)" }, AndroidJavaClass.calls);
+            "OnShareToWeibo(link, image.png)", "OnLogin()", "UMengEvent(Born_Egg, 1)" }, Host.androidCalls);
     }
 
     [Fact]

@@ -139,15 +139,15 @@ public class DataTests : GameTest
         Manager.mSetHour = 19;
         Assert.True(bat.IsConditionSatisfied());
         Manager.SetTheme(3);
-        Assert.Equal(new[] { 1, 3, 4, 5, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
+        Assert.Equal(new[] { 1, 3, 4, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
         Manager.mSetHour = 10;
         Assert.False(bat.IsConditionSatisfied());
         Manager.SetTime(new DateTime(2026, 1, 1, 10, 30, 0));
         Assert.Equal(30, Manager.mSetMinute);
-        Assert.Equal(new[] { 1, 4, 5, 6, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
+        Assert.Equal(new[] { 1, 4, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
         Assert.Equal(new[] { 5, 6 }, Manager.mSatisfiedMonster_2.Select(m => m.mMonsterID));
         Manager.SetTheme(1);
-        Assert.Equal(new[] { 1, 2, 5, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
+        Assert.Equal(new[] { 1, 2, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
     }
 
     [Fact]

@@ -30,7 +30,7 @@ public class DemoTests : GameTest
         for (int i = 0; i < 60; i++) Click("IBtn_AddNormalRandom");
         int[] ids = Monsters().Select(m => m.mMonsterID).ToArray();
         Assert.Equal(60, ids.Length);
-        Assert.Equal(new[] { 1, 2, 5 }, ids.Distinct().OrderBy(i => i));
+        Assert.Equal(new[] { 1, 2 }, ids.Distinct().OrderBy(i => i));
         Assert.True(ids.Count(i => i == 1) > ids.Count(i => i == 2));
         Assert.Contains("1:" + ids.Count(i => i == 1), Text("Label_TotalMonster"));
 
@@ -62,7 +62,7 @@ public class DemoTests : GameTest
 
         Click("IBtn_AddTheme");
         Assert.Equal("Theme-2", Text("Label_Theme"));
-        Assert.Equal("1_4_5_7_", Text("Label_CanPopMonster"));
+        Assert.Equal("1_4_7_", Text("Label_CanPopMonster"));
         for (int i = 0; i < 3; i++) Click("IBtn_AddTheme");
         Assert.Equal("Theme-5", Text("Label_Theme"));
         Click("IBtn_AddTheme");

@@ -75,6 +75,7 @@ public class MiniGameTests : MainTest
         UnityEngine.Random.seed = 8;
         EnterMiniGame(2);
         MiniGameManagerTwo game = Find("UIMiniGame").GetComponent<MiniGameManagerTwo>();
+        int money = Center.mMoney;
         Click("Panel_Start/IBtn_StartGame");
         Run(0.6f);
         Host.SetMouse(true, 20, 300);
@@ -83,22 +84,20 @@ public class MiniGameTests : MainTest
         Run(2.4f);
         Assert.True(game.mTickCount < 60 - 2.4f - 1);
 
-        MiniMonsterTwo coin = game.GetObjectFromPool().GetComponent<MiniMonsterTwo>();
-        coin.mManager = game;
-        coin.SetData(0, 1, 1);
-        Run(Program.Step);
-        int money = Center.mMoney;
-        Host.SetMouse(true, coin.transform.localPosition.x + 320, 300);
-        Run(2);
-        Assert.True(Center.mMoney >= money + 2);
-
-        MiniMonsterTwo egg = game.GetObjectFromPool().GetComponent<MiniMonsterTwo>();
-        egg.mManager = game;
-        egg.SetData(1, 3, 2);
-        Run(Program.Step);
-        Host.SetMouse(true, egg.transform.localPosition.x + 320, 300);
-        Run(2);
-        Assert.Contains(Center.mSceneEggList, e => e.mEggID == 3 && e.mMotherID == 1);
+        for (int frame = 0; frame < 900 && Center.mSceneEggList.Count == 0; frame++)
+        {
+            MiniMonsterTwo next = game.Object_Pool.Where(o => o.activeSelf).Select(o => o.GetComponent<MiniMonsterTwo>())
+                .Where(m => m.transform.localPosition.y > 200 && m.transform.localPosition.y < 2000)
+                .OrderBy(m => m.transform.localPosition.y).FirstOrDefault();
+            Host.SetMouse(true, next == null ? 320 : next.transform.localPosition.x + 320, 300);
+            Run(Program.Step);
+        }
+        OEgg egg = Center.mSceneEggList.Single();
+        Assert.Equal(1, egg.mEggID);
+        Assert.Equal(1, egg.mMotherID);
+        Assert.Equal("_Bag_", egg.mPropertyString);
+        Assert.True(Center.mMoney - money > 2 * 20);
+        Assert.Equal("X " + (Center.mMoney - money), game.Label_End_Money.text);
         Host.SetMouse(false, 0, 0);
 
         Click("IBtn_Pause");

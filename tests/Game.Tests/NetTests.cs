@@ -65,8 +65,8 @@ public class NetTests : MainTest
     {
         Until(() => Find("IBtn_Login") != null);
         Click("IBtn_Login");
-        Until(() => Application.openedURLs.Length == 1);
-        Assert.Contains("qq_device_login.php/?device_id=" + OOWWW.Instance.mDeviceID, Application.openedURLs[0]);
+        Until(() => Host.openedURLs.Length == 1);
+        Assert.Contains("qq_device_login.php/?device_id=" + OOWWW.Instance.mDeviceID, Host.openedURLs[0]);
         Assert.Equal("", OOWWW.Instance.mPlayerOpenID);
 
         Program.VisitOpenedPages();
@@ -143,7 +143,7 @@ public class NetTests : MainTest
         Main.OpenPanelMail();
         Assert.Equal("请先登录", Message);
         ClickOK();
-        Assert.Contains("qq_device_login.php/?device_id=", Application.openedURLs.Single());
+        Assert.Contains("qq_device_login.php/?device_id=", Host.openedURLs.Single());
         Main.OpenPanelShare();
         Assert.Equal("请先登录", Message);
         Assert.Null(Find("Panel_Share_Pop"));
@@ -162,7 +162,7 @@ public class NetTests : MainTest
         Click("IBtn_WechatSession");
         Click("GUI_Scene_Egg(Clone)/IBtn_Share");
         Until(() => Center.mSceneEggList.Count == 1);
-        string call = AndroidJavaClass.calls.Single(c => c.StartsWith("OnShareToWechatFriend"));
+        string call = Host.androidCalls.Single(c => c.StartsWith("OnShareToWechatFriend"));
         Assert.Contains("share_monster.php?egg_index=", call);
         Assert.Contains("/EggFile/Egg_2.png", call);
 

@@ -70,6 +70,7 @@ public class PanelTests : MainTest
         Assert.Equal("Theme_BG_2", Main.Texture_BG.mainTexture.name);
         Assert.Null(Find("Panel_Scene_Info"));
         Assert.Equal("使用中", LabelOf("Btn_Scene_2/Label_Tips").text);
+        Assert.Equal(0f, LabelOf("Btn_Scene_1/Label_Tips").alpha);
 
         Center.mLevel = 20;
         Center.mMoney = 10;
@@ -103,7 +104,7 @@ public class PanelTests : MainTest
         Assert.Equal("3000", LabelOf("IBtn_Gold_1/Label_Gold").text);
         Assert.Equal("15", LabelOf("IBtn_Gold_4/Label_Money").text);
         Click("IBtn_Gold_2");
-        Assert.Contains("BuyItem(" + IAPManager.MM_10000 + ")", AndroidJavaClass.calls);
+        Assert.Contains("BuyItem(" + IAPManager.MM_10000 + ")", Host.androidCalls);
         Assert.Equal("购买失败", Message);
         Assert.Equal(500, Center.mMoney);
         ClickOK();

@@ -85,5 +85,6 @@ public static partial class Scenes
         Button("IBtn_TabShare", share.transform, share.gameObject, "OnTabShare", 100, 400);
         Button("IBtn_Refresh", share.transform, share.gameObject, "OnBtnRefresh", -250, 400);
         Button("IBtn_Close", share.transform, share.gameObject, "ClosePanel", 250, 400);
+        Button("IBtn_SharedEggs", t, share.gameObject, "ShowPanel", 120, 420);
     }
 }

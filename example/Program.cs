@@ -32,6 +32,7 @@ public static class Program
     public static void Boot(string dataFolder, string scene)
     {
         Host.Reset(dataFolder);
+        mVisited = 0;
         Scenes.Register();
         if (scene != null) Application.LoadLevelAsync(scene);
         else Host.Build(Scenes.Boot);
@@ -83,7 +84,6 @@ public static class Program
     public static void VisitOpenedPages()
     {
         string[] urls = Host.openedURLs;
-        if (mVisited > urls.Length) mVisited = 0;
         for (; mVisited < urls.Length; mVisited++)
         {
             WWW page = new WWW(urls[mVisited]);

@@ -12,7 +12,7 @@ using Microsoft.Extensions.Logging;
 
 public static class Server
 {
-    class Player { public string openid, name, playerId; public int level = 1; }
+    class Player { public string openid, name; public int level = 1; }
     class Mail { public string itemId, owner, type, info, sender; }
     class SharedEgg { public string index, eggId, monsterId, generation, time; public bool taken; }
 
@@ -65,21 +65,25 @@ public static class Server
         {
             lock (mLock) reply = "bound " + BindDevice(context.Request.Query["device_id"]).openid;
         }
-        else if (last == "share_monster.php")
+        else if (last == "40" || last == "100")
         {
-            reply = "egg " + context.Request.Query["egg_index"];
+            // A head image, asked for by its size.
+            context.Response.ContentType = "image/png";
+            await context.Response.Body.WriteAsync(BlankPng);
+            return;
         }
         else
         {
-            context.Response.ContentType = "image/png";
-            await context.Response.Body.WriteAsync(BlankPng);
+            context.Response.StatusCode = 404;
             return;
         }
         await context.Response.WriteAsync(reply);
     }
 
+    /// <summary>A device not yet bound gets a new player; a bound one keeps its player.</summary>
     static Player BindDevice(string device)
     {
+        if (mDevices.TryGetValue(device, out string openid)) return ByOpenid(openid);
         Player player = NewPlayer();
         mDevices[device] = player.openid;
         return player;
@@ -88,7 +92,7 @@ public static class Server
     static Player NewPlayer()
     {
         mNext++;
-        Player player = new Player { openid = "openid_" + mNext, name = "Player " + mNext, playerId = "P" + mNext };
+        Player player = new Player { openid = "openid" + mNext, name = "Player " + mNext };
         mPlayers.Add(player);
         return player;
     }
@@ -188,12 +192,12 @@ public static class Server
         return player;
     }
 
-    /// <summary>Commands of the older client that posts player_id (MonsterCraftNet): the game calls its shared-egg list and recycle.</summary>
+    /// <summary>Commands of the older net client (GlobalModule.mNet), which posts player_id: the game calls its shared-egg list and recycle.</summary>
     static JsonObject OldCommand(JsonObject post)
     {
         string command = Text(post["command"]);
         string playerId = Text(post["player_id"]);
-        if (playerId == "0" || playerId == "") playerId = NewPlayer().playerId;
+        if (playerId == "0" || playerId == "") playerId = "P" + ++mNext;
         JsonObject reply = new JsonObject { ["command"] = command, ["res_code"] = 1, ["player_id"] = playerId };
         switch (command)
         {

@@ -31,6 +31,9 @@ namespace UnityEngine
             Directory.CreateDirectory(dataFolder);
             Application.dataPath = dataFolder;
             Application.persistentDataPath = dataFolder;
+            string deviceFile = Path.Combine(dataFolder, "device-id");
+            if (!File.Exists(deviceFile)) File.WriteAllText(deviceFile, Guid.NewGuid().ToString("N"));
+            SystemInfo.deviceUniqueIdentifier = File.ReadAllText(deviceFile);
             mOpenedURLs.Clear();
             Application.isQuitting = false;
             androidCalls.Clear();

@@ -48,7 +48,8 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier = "device-" + Environment.MachineName;
+        /// <summary>Kept in the data folder, as a phone keeps its id: each folder is a device of its own.</summary>
+        public static string deviceUniqueIdentifier { get; internal set; }
     }
 
     public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,7 +19,7 @@ public class NetTests : MainTest
     {
         WWWForm form = new WWWForm();
         form.AddField("post_hash", MiniJSON.jsonEncode(post));
-        WWW www = new WWW("http://game-server.example/MonsterCraftQQ/post_data.php", form);
+        WWW www = new WWW(OOWWW.mPostUrl, form);
         Until(() => www.isDone);
         return (Hashtable)MiniJSON.jsonDecode(www.text);
     }
@@ -42,6 +43,22 @@ public class NetTests : MainTest
         GiveWater();
         EnterGame();
         Until(() => Center.mNet_FriendList.Count == 1 && Center.mNet_HeadList["bob"] != null);
+    }
+
+    /// <summary>Boots on a player's own data folder, a phone of its own, and logs in by device as a new user does.</summary>
+    void DeviceLogin(string folder)
+    {
+        Program.Boot(folder, null);
+        GameDataCenter.NewInstance();
+        Run(1.5f);
+        Until(() => Find("IBtn_Login") != null || Center.mQQName != "");
+        if (Center.mQQName == "")
+        {
+            Click("IBtn_Login");
+            Until(() => Host.openedURLs.Length == 1);
+            Program.VisitOpenedPages();
+        }
+        Until(() => Center.mQQName != "");
     }
 
     [Fact]
@@ -71,10 +88,14 @@ public class NetTests : MainTest
 
         Program.VisitOpenedPages();
         Until(() => Center.mQQName != "");
-        Assert.Equal("openid_1", OOWWW.Instance.mPlayerOpenID);
+        Assert.Equal("openid1", OOWWW.Instance.mPlayerOpenID);
         Assert.Null(Find("IBtn_Login"));
         Find("UITitle").SendMessage("OnBtnLogin");
         Until(() => Find("GameMain") != null);
+
+        WWW again = new WWW(Host.openedURLs[0]);
+        Until(() => again.isDone);
+        Assert.Empty((ArrayList)Post(new Hashtable { { "command", "103" }, { "player_openid", "openid1" } })["friend_list"]);
     }
 
     [Fact]
@@ -100,40 +121,20 @@ public class NetTests : MainTest
     }
 
     [Fact]
-    public void MailListsEggsAndCoinsAndUsingOnePutsItIntoTheGame()
+    public void AnEggMailIsRefusedWhileTheSceneIsFull()
     {
         LoggedInGame();
         Post(new Hashtable { { "command", "214" }, { "player_openid", "bob" }, { "friend_id", "me" }, { "send_type", 0 },
             { "egg_info", MiniJSON.jsonEncode(new Hashtable { { "player_openid", "bob" }, { "monster_id", "2" }, { "egg_id", "3" }, { "egg_generation", "4" } }) } });
-        Post(new Hashtable { { "command", "202" }, { "player_openid", "bob" }, { "friend_id", "me" },
-            { "money_info", new Hashtable { { "player_openid", "bob" }, { "send_money", 40 } } } });
         Main.OpenPanelMail();
         Click("Panel_Mail/IBtn_Refresh");
-        Until(() => Main.Panel_Mail.mItemList.Count(i => i.activeSelf) == 2);
-        GUIPanelMailItem egg = Main.Panel_Mail.mItemList[0].GetComponent<GUIPanelMailItem>();
-        Assert.Equal("来自\nBob", egg.Label_Info.text);
-        Assert.Equal("第4代", egg.Label_Generation.text);
-        Assert.Equal("X 40", Main.Panel_Mail.mItemList[1].GetComponent<GUIPanelMailItem>().Label_Money.text);
-
+        Until(() => Main.Panel_Mail.mItemList.Count(i => i.activeSelf) == 1);
         for (int i = 0; i < 12; i++) Main.AddSceneEgg(new OEgg { mEggID = 1 });
         Center.mCanEggIncubation = false;
         Click("GUI_Mail_Item(Clone)/IBtn_Use");
         Assert.Equal("场景已满", Message);
-        ClickOK();
-        foreach (MonsterEggLogic e in Main.mEggList.ToArray()) Main.DeleteEgg(e);
-
-        Click("GUI_Mail_Item(Clone)/IBtn_Use");
-        Until(() => Center.mSceneEggList.Count == 1);
-        OEgg got = Center.mSceneEggList[0];
-        Assert.Equal(new object[] { 3, 2, 4, "_Bag_ID:bob_" }, new object[] { got.mEggID, got.mMotherID, got.mGeneration, got.mPropertyString });
-        Assert.Single(Main.Panel_Mail.mItemList, i => i.activeSelf);
+        Assert.Equal(12, Center.mSceneEggList.Count);
         Assert.Single(MailOf("me"));
-
-        int money = Center.mMoney;
-        Click("GUI_Mail_Item(Clone)/IBtn_Use");
-        Until(() => Center.mMoney == money + 40);
-        Assert.Empty(MailOf("me"));
-        Assert.Equal("没有邮件", Main.Panel_Mail.Label_Empty.text);
     }
 
     [Fact]
@@ -150,44 +151,77 @@ public class NetTests : MainTest
     }
 
     [Fact]
-    public void SharingAnEggHandsItsLinkToThePlatformAndSendingOneMailsTheFriend()
+    public void SharingAnEggHandsItsLinkToThePlatform()
     {
         Host.platform = RuntimePlatform.Android;
         LoggedInGame();
         Main.AddSceneEgg(new OEgg { mEggID = 2, mMotherID = 1 });
-        Main.AddSceneEgg(new OEgg { mEggID = 5, mMotherID = 1, mGeneration = 3 });
         Main.OpenPanelShare();
         Run(Program.Step);
         Assert.Equal("Bob", Find("IBtn_Friend(Clone)/Label_Name").GetComponent<UILabel>().text);
         Click("IBtn_WechatSession");
         Click("GUI_Scene_Egg(Clone)/IBtn_Share");
-        Until(() => Center.mSceneEggList.Count == 1);
+        Until(() => Center.mSceneEggList.Count == 0);
         string call = Host.androidCalls.Single(c => c.StartsWith("OnShareToWechatFriend"));
         Assert.Contains("share_monster.php?egg_index=", call);
         Assert.Contains("/EggFile/Egg_2.png", call);
+    }
 
-        Click("IBtn_Friend(Clone)/IBtn_Send");
-        Click("GUI_Scene_Egg(Clone)/IBtn_Share");
-        Until(() => Center.mSceneEggList.Count == 0);
-        Hashtable mail = (Hashtable)MailOf("bob").Cast<Hashtable>().Single();
-        Assert.Equal("1", mail["item_type"]);
-        Assert.Equal("5", ((Hashtable)MiniJSON.jsonDecode((string)mail["item_info"]))["egg_id"]);
-        Assert.Equal("me", mail["player_openid"]);
+    /// <summary>Opens the mail panel and asks for the list again until it shows that many rows.</summary>
+    static void OpenMail(int rows)
+    {
+        Main.OpenPanelMail();
+        Click("Panel_Mail/IBtn_Refresh");
+        Until(() => Main.Panel_Mail.mItemList.Count(i => i.activeSelf) == rows);
     }
 
     [Fact]
-    public void CollectingAFriendsCreatureSendsThemItsCoins()
+    public void TwoDevicePlayersSendAnEggAndCollectingItsCreaturePaysTheSender()
     {
-        OMonster monster = AddMonster(1, 3);
-        monster.mPropertyString = "_Bag_ID:bob_";
-        LoggedInGame();
+        string second = Path.Combine(Data, "second");
+        DeviceLogin(second);
+        DeviceLogin(Data);
+        Assert.Equal("openid2", OOWWW.Instance.mPlayerOpenID);
+        EnterGame();
+        Main.AddSceneEgg(new OEgg { mEggID = 2, mMotherID = 1, mGeneration = 3 });
+        Main.OpenPanelShare();
+        Run(Program.Step);
+        Assert.Equal("Player 1", Find("IBtn_Friend(Clone)/Label_Name").GetComponent<UILabel>().text);
+        Click("IBtn_Friend(Clone)/IBtn_Send");
+        Click("GUI_Scene_Egg(Clone)/IBtn_Share");
+        Until(() => Center.mSceneEggList.Count == 0);
+
+        DeviceLogin(second);
+        Assert.Equal("openid1", OOWWW.Instance.mPlayerOpenID);
+        GiveWater();
+        EnterGame();
+        OpenMail(1);
+        GUIPanelMailItem item = Main.Panel_Mail.mItemList[0].GetComponent<GUIPanelMailItem>();
+        Assert.Equal("来自\nPlayer 2", item.Label_Info.text);
+        Assert.Equal("第3代", item.Label_Generation.text);
+        Click("GUI_Mail_Item(Clone)/IBtn_Use");
+        Until(() => Center.mSceneEggList.Count == 1);
+        OEgg egg = Center.mSceneEggList[0];
+        Assert.Equal(new object[] { 2, 1, 3, "_Bag_ID:openid2_" }, new object[] { egg.mEggID, egg.mMotherID, egg.mGeneration, egg.mPropertyString });
+        Assert.Empty(MailOf("openid1"));
+        egg.mNutrition = 11;
+        Run(1.2f);
+        MonsterLogic creature = Main.mMonsterList.Single();
         Click("IBtn_Hand");
-        MonsterLogic logic = Main.mMonsterList[0];
-        logic.transform.localPosition = Vector3.zero;
-        Press(logic.gameObject);
-        Until(() => MailOf("bob").Count == 1);
-        Hashtable coins = (Hashtable)MiniJSON.jsonDecode((string)((Hashtable)MailOf("bob")[0])["item_info"]);
-        Assert.Equal(30.0, coins["send_money"]);
+        creature.transform.localPosition = Vector3.zero;
+        Press(creature.gameObject);
+        Until(() => MailOf("openid2").Count == 1);
+
+        DeviceLogin(Data);
+        EnterGame();
+        OpenMail(1);
+        int coins = TableManager.GetMonsterData(creature.mMonster.mMonsterID).mPrice * creature.mMonster.mLevel;
+        Assert.Equal("X " + coins, Main.Panel_Mail.mItemList[0].GetComponent<GUIPanelMailItem>().Label_Money.text);
+        int money = Center.mMoney;
+        Click("GUI_Mail_Item(Clone)/IBtn_Use");
+        Until(() => Center.mMoney == money + coins);
+        Assert.Empty(MailOf("openid2"));
+        Assert.Equal("没有邮件", Main.Panel_Mail.Label_Empty.text);
     }
 
     [Fact]
@@ -196,13 +230,13 @@ public class NetTests : MainTest
         LoggedInGame();
         Post(new Hashtable { { "command", "201" }, { "player_openid", "bob" },
             { "egg_info", new Hashtable { { "player_openid", "bob" }, { "monster_id", 4 }, { "egg_id", 6 }, { "egg_generation", 2 } } } });
-        GUIPanelShare share = Main.transform.Find("Panel_Share").GetComponent<GUIPanelShare>();
-        share.ShowPanel();
+        Click("IBtn_SharedEggs");
         Click("Panel_Share/IBtn_TabShare");
         Until(() => Find("GUI_Share_Egg(Clone)") != null);
         Run(Program.Step);
         Assert.Equal("2代", Find("GUI_Share_Egg(Clone)/Label_Generation").GetComponent<UILabel>().text);
         Assert.NotEqual("0", PlayerPrefs.GetString("DeviceID"));
+        Assert.Single((ArrayList)Post(new Hashtable { { "command", "103" }, { "player_openid", "me" } })["friend_list"]);
 
         Click("GUI_Share_Egg(Clone)/IBtn_Use");
         Assert.Equal("Use it??", Message);

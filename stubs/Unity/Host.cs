@@ -16,6 +16,7 @@ namespace UnityEngine
         internal static Dictionary<string, Object> mAssets = new Dictionary<string, Object>();
         internal static List<KeyValuePair<AsyncOperation, Action>> mLoads = new List<KeyValuePair<AsyncOperation, Action>>();
         internal static List<string> mOpenedURLs = new List<string>();
+        internal static List<string> mAndroidCalls = new List<string>();
         static int mBuilding;
         static List<Component> mPendingAwake = new List<Component>();
 
@@ -36,7 +37,7 @@ namespace UnityEngine
             SystemInfo.deviceUniqueIdentifier = File.ReadAllText(deviceFile);
             mOpenedURLs.Clear();
             Application.isQuitting = false;
-            androidCalls.Clear();
+            mAndroidCalls.Clear();
             Physics.mTouching.Clear();
             PlayerPrefs.Load();
         }
@@ -44,7 +45,7 @@ namespace UnityEngine
         /// <summary>The pages the game opened (Application.OpenURL), in order.</summary>
         public static string[] openedURLs { get { return mOpenedURLs.ToArray(); } }
         /// <summary>Each static call the game made on the Java activity (AndroidJavaClass.CallStatic).</summary>
-        public static List<string> androidCalls = new List<string>();
+        public static List<string> androidCalls { get { return mAndroidCalls; } }
         public static RuntimePlatform platform { set { Application.platform = value; } }
         /// <summary>Whether the game asked to quit (Application.Quit).</summary>
         public static bool quitRequested { get { return Application.isQuitting; } }

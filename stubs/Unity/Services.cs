@@ -161,7 +161,7 @@ namespace UnityEngine
         public AndroidJavaClass(string className) { mClassName = className; }
         public void CallStatic(string methodName, params object[] args)
         {
-            Host.androidCalls.Add(methodName + "(" + string.Join(", ", args) + ")");
+            Host.mAndroidCalls.Add(methodName + "(" + string.Join(", ", args) + ")");
             if (methodName == "BuyItem") Host.SendToAll("OnBuyFailed", null);
         }
     }

@@ -183,6 +183,7 @@ public class NetTests : MainTest
         DeviceLogin(Data);
         Assert.Equal("openid2", OOWWW.Instance.mPlayerOpenID);
         EnterGame();
+        Until(() => Center.mNet_FriendList.Count == 1);
         Main.AddSceneEgg(new OEgg { mEggID = 2, mMotherID = 1, mGeneration = 3 });
         Main.OpenPanelShare();
         Run(Program.Step);

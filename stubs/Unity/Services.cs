@@ -97,7 +97,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        internal static string mFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static readonly string mFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) { return Load(path, null); }
         public static Object Load(string path, Type type)

@@ -28,10 +28,10 @@ public abstract class GameTest : IDisposable
         Restart();
     }
 
-    /// <summary>Boots again on the same data folder, as a restart of the app does.</summary>
-    protected void Restart(string scene = null)
+    /// <summary>Boots again on the same data folder (or another phone's), as a restart of the app does.</summary>
+    protected void Restart(string scene = null, string folder = null)
     {
-        Program.Boot(Data, scene);
+        Program.Boot(folder ?? Data, scene);
         GameDataCenter.NewInstance();
         Run(1.5f);
     }

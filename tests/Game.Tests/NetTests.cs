@@ -48,9 +48,7 @@ public class NetTests : MainTest
     /// <summary>Boots on a player's own data folder, a phone of its own, and logs in by device as a new user does.</summary>
     void DeviceLogin(string folder)
     {
-        Program.Boot(folder, null);
-        GameDataCenter.NewInstance();
-        Run(1.5f);
+        Restart(null, folder);
         Until(() => Find("IBtn_Login") != null || Center.mQQName != "");
         if (Center.mQQName == "")
         {
@@ -126,9 +124,7 @@ public class NetTests : MainTest
         LoggedInGame();
         Post(new Hashtable { { "command", "214" }, { "player_openid", "bob" }, { "friend_id", "me" }, { "send_type", 0 },
             { "egg_info", MiniJSON.jsonEncode(new Hashtable { { "player_openid", "bob" }, { "monster_id", "2" }, { "egg_id", "3" }, { "egg_generation", "4" } }) } });
-        Main.OpenPanelMail();
-        Click("Panel_Mail/IBtn_Refresh");
-        Until(() => Main.Panel_Mail.mItemList.Count(i => i.activeSelf) == 1);
+        OpenMail(1);
         for (int i = 0; i < 12; i++) Main.AddSceneEgg(new OEgg { mEggID = 1 });
         Center.mCanEggIncubation = false;
         Click("GUI_Mail_Item(Clone)/IBtn_Use");

@@ -91,8 +91,8 @@ public class DemoMonster : MonoBehaviour {
         DemoMonster monster = collisionInfo.gameObject.GetComponent<DemoMonster>();
 
         // Growth happens at most once per 10 seconds of contact-free countdown. Scale goes up 0.05
-        // per step from 1 and stops growing at about 1.5, roughly 10 steps.
-        if (transform.localScale.x < 1.5f && mLvupCount <= 0)
+        // per step from 1 and stops growing at about 2, roughly 20 steps, past the 1.8 a merge asks.
+        if (transform.localScale.x < 2f && mLvupCount <= 0)
         {
             transform.localScale += new Vector3(0.05f, 0.05f, 0);
             mLvupCount = 10;

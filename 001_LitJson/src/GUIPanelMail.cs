@@ -140,12 +140,13 @@ public class GUIPanelMail : MonoBehaviour {
 			if(decode["res_code"].ToString() == "1") //mail back sucess
 			{
 				ArrayList itemList = (ArrayList)decode["item_list"];
+				int oldCount = GameDataCenter.Instance.mNet_MailList.Count;
 				GameDataCenter.Instance.mNet_MailList.Clear();
 				// A missing item_list leaves the local list empty, and the panel then shows the
 				// empty text.
 				if(itemList != null)
 				{
-					if(itemList.Count > GameDataCenter.Instance.mNet_MailList.Count)
+					if(itemList.Count > oldCount)
 					{
 						mCanPlaySound = true;	
 					}		

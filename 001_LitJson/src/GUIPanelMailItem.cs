@@ -85,6 +85,7 @@ public class GUIPanelMailItem : MonoBehaviour {
 		// A row ignores replies whose post_index is not its own last use request.
 		if(retID == mID_UseItem)   //post->return
 		{
+			GlobalModule.Instance.HideTopMask();
 			Hashtable decode = (Hashtable)MiniJSON.jsonDecode((string)retTable["ret_string"]);
 			
 			if(decode["res_code"].ToString() == "1") //use sucess
@@ -101,7 +102,6 @@ public class GUIPanelMailItem : MonoBehaviour {
 						break;
 					}
 				}
-				GlobalModule.Instance.HideTopMask();
 				GameMainManager.Instance.ResUseMailItem(item);
 				
 				GameDataCenter.Instance.mNet_MailList.Remove(item);
@@ -126,7 +126,7 @@ public class GUIPanelMailItem : MonoBehaviour {
 				return ;
 			}
 			
-			// The mask stays up until a matching successful reply hides it.
+			// The mask stays up until the matching reply hides it.
 			GlobalModule.Instance.ShowTopMask();
 			mID_UseItem = OOWWW.Instance.RequestUseMailItem((string)mBagItemInfo["item_id"]);
 		}else if(mMailItemType == 2)

@@ -126,7 +126,7 @@ public class GUIPanelSceneInfo : MonoBehaviour
         else
         {
             //统计使用的场景
-            PlatformManager.UMengEvent("Use_Scene", mTheme.ToString());
+            PlatformManager.UMengEvent("Use_Scene", mThemeID.ToString());
             GameDataCenter.Instance.mTheme = mThemeID;
             GameMainManager.Instance.SetThemeBG(mThemeID);
             ClosePanel();

@@ -148,8 +148,8 @@ public class GUIPanelSharePop : MonoBehaviour
                     {
                         GameDataCenter.Instance.mNet_FriendList.Add((Hashtable)list[i]);
                     }
-                    RefreshFriend();
                 }
+                RefreshFriend();
             }
 
         }

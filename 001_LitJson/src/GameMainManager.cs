@@ -315,7 +315,7 @@ public class GameMainManager : MonoBehaviour {
 	    		}
 			}
 		}
-		else if(mID_CheckDevice2 == (int)retTable["post_index"])
+		else if(mID_CheckDevice2 == (int)retTable["post_index"] && (int)retTable["post_state"] == 0)
 		{
 			Hashtable retHash = (Hashtable)MiniJSON.jsonDecode((string)retTable["ret_string"]);
 	    	if(retHash["res_code"].ToString() == "1")

@@ -66,6 +66,11 @@ public class HelpManager : MonoBehaviour
             Destroy(gameObject, 0.2f);
         }
     }
+    void OnDestroy()
+    {
+        // The mask texture is made at run time, so it goes with the tutorial.
+        Destroy(mTexture_Mask);
+    }
     public Texture2D mTexture_Mask;
     public UITexture Texture_Mask;
 
@@ -356,9 +361,9 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(0.1f, 0f), OStringTable.GetString("Help_171"), 0);
         SetMask(new Rect(pos.x, pos.y, 100, 100));
-        // This step, Step_31, Step_32 and Step_34 use 1140 by 770 for the full-screen collider,
-        // with the width and height swapped compared with the 770 by 1140 in steps 4 and 5.
-        SetColider(new Rect(0, 0, 1140, 770));
+        // This step, Step_31, Step_32 and Step_34 use the same 770 by 1140 full-screen collider as
+        // steps 4 and 5.
+        SetColider(new Rect(0, 0, 770, 1140));
     }
     private void Step_18()
     {
@@ -399,14 +404,14 @@ public class HelpManager : MonoBehaviour
     {
         mHelpStep = 31;
         SetMask(new Rect(0, 0, 0, 0));
-        SetColider(new Rect(0, 0, 1140, 770));
+        SetColider(new Rect(0, 0, 770, 1140));
         SetTalk(Vector3.zero, OStringTable.GetString("Help_31"), 0);
     }
     private void Step_32()
     {
         mHelpStep = 32;
         SetMask(new Rect(0, 0, 0, 0));
-        SetColider(new Rect(0, 0, 1140, 770));
+        SetColider(new Rect(0, 0, 770, 1140));
         SetTalk(Vector3.zero, OStringTable.GetString("Help_32"), 0);
     }
     private void Step_33()
@@ -426,7 +431,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.15f, -0.5f), OStringTable.GetString("Help_34"), 3);
         SetMask(new Rect(pos.x, pos.y, 600, 460));
-        SetColider(new Rect(0, 0, 1140, 770));
+        SetColider(new Rect(0, 0, 770, 1140));
     }
 
 

@@ -194,7 +194,7 @@ public class MiniGameManagerTwo : MonoBehaviour {
 	void UpdateNet()
 	{	
 		// Touches near the top edge, used by buttons, do not move the net.
-		if (AutoScale.GetTouch(mCamera, Panel_Parent).y > AutoScale.mAutoWidth - 100)
+		if (AutoScale.GetTouch(mCamera, Panel_Parent).y > AutoScale.mAutoHeight - 100)
 			return;
 		
 		if (Time.timeScale == 0)

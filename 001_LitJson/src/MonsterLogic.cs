@@ -209,6 +209,7 @@ public class MonsterLogic : MoveObject
         GameDataCenter.Instance.AddMonsterCollectCount(mMonster.mMonsterID);
         mMainLogic.SetCollectHand(transform.localPosition);
         mState = 5;
+        CancelInvoke("CheckDie");
         collider.enabled = false;
 
 

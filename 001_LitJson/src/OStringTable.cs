@@ -13,7 +13,10 @@ public class OStringTable {
 			{
 				mSetLanguage = Application.systemLanguage;
 			}
-			mSetLanguage = SystemLanguage.Chinese;
+			else
+			{
+				mSetLanguage = SystemLanguage.Chinese;
+			}
 		}
 	}
 	

@@ -188,6 +188,7 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 if (go.activeInHierarchy) foreach (Component c in go.mComponents.ToList()) if (c is MonoBehaviour) Call(c, "OnDisable", null);
+                foreach (Component c in go.transform.Walk().SelectMany(t => t.gameObject.mComponents).ToList()) if (c is MonoBehaviour && mAwoken.Contains(c)) Call(c, "OnDestroy", null);
                 foreach (Transform t in go.transform.Walk().ToList()) { t.gameObject.mDestroyed = true; foreach (Component c in t.gameObject.mComponents) c.mDestroyed = true; }
                 if (go.transform.mParent != null) go.transform.mParent.mChildren.Remove(go.transform);
                 else mRoots.Remove(go);

@@ -97,6 +97,15 @@ public class DemoTests : GameTest
         Assert.Equal("7", merged.Label_ID.text);
         Assert.Equal(Color.red, merged.Label_ID.color);
         Assert.Equal(1, Demo.GetMonsterCount(7) + Demo.GetMonsterCount(1));
+
+        Click("IBtn_OnClearMonster");
+        Run(Program.Step);
+        foreach (DemoMonster m in new[] { Demo.CreateMonster(1), Demo.CreateMonster(1) })
+        {
+            m.transform.localScale = new Vector3(1.5f, 1.5f, 1);
+        }
+        Run(120);
+        Assert.Equal(7, Monsters().Single().mMonsterID);
     }
 
     [Fact]

@@ -81,6 +81,12 @@ public class MiniGameTests : MainTest
         Host.SetMouse(true, 20, 300);
         Run(Program.Step);
         Assert.Equal(new Vector3(-300, 200, 0), game.Texture_Net.localPosition);
+        Host.SetMouse(true, 620, 700);
+        Run(Program.Step);
+        Assert.Equal(new Vector3(300, 200, 0), game.Texture_Net.localPosition);
+        Host.SetMouse(true, 20, 900);
+        Run(Program.Step);
+        Assert.Equal(new Vector3(300, 200, 0), game.Texture_Net.localPosition);
         Run(2.4f);
         Assert.True(game.mTickCount < 60 - 2.4f - 1);
 

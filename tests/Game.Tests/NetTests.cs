@@ -119,7 +119,7 @@ public class NetTests : MainTest
     }
 
     [Fact]
-    public void AnEggMailIsRefusedWhileTheSceneIsFull()
+    public void AnEggMailIsRefusedWhileTheSceneIsFullAndARefusedUseLiftsTheMask()
     {
         LoggedInGame();
         Post(new Hashtable { { "command", "214" }, { "player_openid", "bob" }, { "friend_id", "me" }, { "send_type", 0 },
@@ -131,6 +131,12 @@ public class NetTests : MainTest
         Assert.Equal("场景已满", Message);
         Assert.Equal(12, Center.mSceneEggList.Count);
         Assert.Single(MailOf("me"));
+
+        Center.mSceneEggList.Clear();
+        Post(new Hashtable { { "command", "211" }, { "player_openid", "me" }, { "item_id", ((Hashtable)MailOf("me")[0])["item_id"] } });
+        Click("GUI_Mail_Item(Clone)/IBtn_Use");
+        Assert.NotNull(Find("GlobalModule/Texture_Mask"));
+        Until(() => Find("GlobalModule/Texture_Mask") == null);
     }
 
     [Fact]

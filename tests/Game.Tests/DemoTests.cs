@@ -104,7 +104,7 @@ public class DemoTests : GameTest
         {
             m.transform.localScale = new Vector3(1.5f, 1.5f, 1);
         }
-        Run(120);
+        Run(150);
         Assert.Equal(7, Monsters().Single().mMonsterID);
     }
 

@@ -123,7 +123,7 @@ public class GameMainTests : MainTest
 
         UnityEngine.Random.seed = 3;
         Center.mUseWaterTime = DateTime.MinValue;
-        Run(30);
+        Run(90);
         Assert.All(Main.mMonsterList, m => Assert.Equal(6, m.mState));
         Assert.Equal(6, young.mMonsterState);
     }

@@ -134,7 +134,7 @@ public class NetTests : MainTest
 
         Center.mSceneEggList.Clear();
         Post(new Hashtable { { "command", "211" }, { "player_openid", "me" }, { "item_id", ((Hashtable)MailOf("me")[0])["item_id"] } });
-        Click("GUI_Mail_Item(Clone)/IBtn_Use");
+        Find("GUI_Mail_Item(Clone)/IBtn_Use").SendMessage("OnClick");
         Assert.NotNull(Find("GlobalModule/Texture_Mask"));
         Until(() => Find("GlobalModule/Texture_Mask") == null);
     }

@@ -56,9 +56,9 @@ public class AutoScale : MonoBehaviour {
 	}
     public static Vector3 GetTouch(Camera viewCamera, Transform trans)
     {
-        Vector3 snidTouchWorld = viewCamera.ScreenToWorldPoint(Input.mousePosition);
-        Vector3 snidTouchWorldTrans = trans.InverseTransformPoint(snidTouchWorld);
-        return snidTouchWorldTrans;
+        Vector3 touchWorld = viewCamera.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 touchLocal = trans.InverseTransformPoint(touchWorld);
+        return touchLocal;
     }
     public static GameObject GetTouchObject(Camera viewCamera)
     {

@@ -61,11 +61,11 @@ public class DemoMonster : MonoBehaviour {
     public void SetMonster(int monsterID)
     {
         mMonsterID = monsterID;
-        UpdaUI();
+        UpdateUI();
 
     }
 
-    void UpdaUI()
+    void UpdateUI()
     {
         Label_ID.text = mMonsterID.ToString();
     }

@@ -39,16 +39,16 @@ public class DemoTest : MonoBehaviour {
 
         string s = string.Empty;
         CMonster[] monsterList = CMonsterManager.Instance.mSatisfiedMonster_1;
-        foreach (var VARIABLE in monsterList)
+        foreach (var monster in monsterList)
         {
-            s += VARIABLE.mMonsterID.ToString() + "_";
+            s += monster.mMonsterID.ToString() + "_";
         }
 
         Label_CanPopMonster.text = s;
         Label_TotalMonster.text = string.Empty;
-        foreach (var VARIABLE in mMonsterCount.Keys)
+        foreach (var monsterID in mMonsterCount.Keys)
         {
-            Label_TotalMonster.text += VARIABLE.ToString() + ":" + mMonsterCount[VARIABLE].ToString() + "\n";
+            Label_TotalMonster.text += monsterID.ToString() + ":" + mMonsterCount[monsterID].ToString() + "\n";
         }
 
         Label_Theme.text = "Theme-" + CMonsterManager.Instance.mSetTheme.ToString();
@@ -99,18 +99,18 @@ public class DemoTest : MonoBehaviour {
     {
         CMonster[] satisfiedMonster_1 = CMonsterManager.Instance.mSatisfiedMonster_1;
         float rareTotalCount = 0;
-        foreach (var VARIABLE in satisfiedMonster_1)
+        foreach (var monster in satisfiedMonster_1)
         {
-            rareTotalCount += VARIABLE.mRare;
+            rareTotalCount += monster.mRare;
         }
         float r = UnityEngine.Random.Range(0, rareTotalCount);
         float rareCount = 0;
-        foreach (var VARIABLE in satisfiedMonster_1)
+        foreach (var monster in satisfiedMonster_1)
         {
-            rareCount += VARIABLE.mRare;
+            rareCount += monster.mRare;
             if ( r <= rareCount)
             {
-                CreateMonster(VARIABLE.mMonsterID);
+                CreateMonster(monster.mMonsterID);
                 UpdateUI();
                 return;
             }
@@ -128,15 +128,15 @@ public class DemoTest : MonoBehaviour {
 
     public int GetMonsterCount(int monsterID)
     {
-        int iC = 0;
-        foreach (var VARIABLE in mMonsterList)
+        int count = 0;
+        foreach (var monster in mMonsterList)
         {
-            if (VARIABLE.mMonsterID == monsterID)
+            if (monster.mMonsterID == monsterID)
             {
-                iC++;
+                count++;
             }
         }
-        return iC;
+        return count;
     }
 
     public void CreateTips(Vector3 position,string tipsString)
@@ -173,10 +173,10 @@ public class DemoTest : MonoBehaviour {
 
     public void OnClearMonster()
     {
-        foreach (var VARIABLE in mMonsterList)
+        foreach (var monster in mMonsterList)
         {
             // Destroy is deferred to the end of the frame, so the list can be cleared right after.
-            Destroy(VARIABLE.gameObject);
+            Destroy(monster.gameObject);
         }
         mMonsterList.Clear();
         mMonsterCount.Clear();

@@ -90,7 +90,7 @@ public class GUIPanelMail : MonoBehaviour {
 				OOAudioPlayer.Instance.PlaySound("Sound_Click_RefreshMail");
 			}
 
-		}else //lenNew <= lenOLd
+		}else //lenNew <= lenOld
 		{
 			//show old one
 			for(int i = 0 ; i < lenNew ; i++)
@@ -137,7 +137,7 @@ public class GUIPanelMail : MonoBehaviour {
 			
 			// Only res_code "1" replaces the local list. Other codes leave the list and the
 			// loading text unchanged.
-			if(decode["res_code"].ToString() == "1") //mail back sucess
+			if(decode["res_code"].ToString() == "1") //mail back success
 			{
 				ArrayList itemList = (ArrayList)decode["item_list"];
 				int oldCount = GameDataCenter.Instance.mNet_MailList.Count;

@@ -88,7 +88,7 @@ public class GUIPanelMailItem : MonoBehaviour {
 			GlobalModule.Instance.HideTopMask();
 			Hashtable decode = (Hashtable)MiniJSON.jsonDecode((string)retTable["ret_string"]);
 			
-			if(decode["res_code"].ToString() == "1") //use sucess
+			if(decode["res_code"].ToString() == "1") //use success
 			{
 				string itemID = (string)decode["item_id"];
 				Hashtable item = null;

@@ -92,7 +92,7 @@ public class GUIPanelMonsterInfo : MonoBehaviour
     /// Destroy takes effect at the end of the frame, so old children still exist while the new ones
     /// are being created.
     /// </summary>
-    void ClearEnivronment()
+    void ClearEnvironment()
     {
         foreach (Transform child in Group_Environment)
         {
@@ -148,7 +148,7 @@ public class GUIPanelMonsterInfo : MonoBehaviour
     /// </summary>
     void SetEnvironment()
     {
-        ClearEnivronment();
+        ClearEnvironment();
         int[] envirs = GetEnvironments();
         int[] sprites = GetSprites();
         for (int i = 0; i < envirs.Length; i++)

@@ -27,14 +27,14 @@ public class GUIPanelSceneEgg : MonoBehaviour
 		UpdateUI();
         // The label refreshes every second, because mNutrition changes elsewhere while the row is
         // visible.
-        InvokeRepeating("UpdateLaelInfo",0,1);
+        InvokeRepeating("UpdateLabelInfo",0,1);
 	}
     void UpdateUI()
     {
         Spr_Egg.alpha = 1;
         Spr_Egg_Mother.alpha = 1;
         // The remaining hatch time is mBreakTime minus mNutrition, in seconds. Here it can go
-        // negative. UpdateLaelInfo swaps in the "about to hatch" text once it reaches zero or
+        // negative. UpdateLabelInfo swaps in the "about to hatch" text once it reaches zero or
         // below.
         Label_Info.text = "孵化时间:" + (mEggData.mBreakTime - mEgg.mNutrition) + "S";
         Label_Generation.text = mEgg.mGeneration.ToString()+"代";
@@ -49,7 +49,7 @@ public class GUIPanelSceneEgg : MonoBehaviour
         Spr_Egg_Mother.transform.localScale = new Vector3(0.9f, 0.9f, 1);
     }
 	
-	void UpdateLaelInfo()
+	void UpdateLabelInfo()
 	{
 		if(mEggData.mBreakTime - mEgg.mNutrition>0)
 		{

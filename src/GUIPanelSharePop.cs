@@ -132,7 +132,7 @@ public class GUIPanelSharePop : MonoBehaviour
     /// </summary>
     public void OOWWWRet(Hashtable retTable)
     {
-        if ((int)retTable["post_index"] == mID_GetFriend)//frined
+        if ((int)retTable["post_index"] == mID_GetFriend)//friend
         {
             if ((int)retTable["post_state"] == 0)
             {

@@ -29,27 +29,27 @@ public class GUIPanelShowRoom : MonoBehaviour {
         {
             if (_mSpriteAtlas == null)
             {
-                SpriteAtlasAsset tSpriteAtlasAsset = (SpriteAtlasAsset)Resources.Load("EMSpriteAtlas");
+                SpriteAtlasAsset atlasAsset = (SpriteAtlasAsset)Resources.Load("EMSpriteAtlas");
 
-                GameObject tSpriteAtlasObject = (GameObject)Resources.Load("NGUISpriteAtlas");
-                _mSpriteAtlas = tSpriteAtlasObject.GetComponent<UIAtlas>();
+                GameObject go = (GameObject)Resources.Load("NGUISpriteAtlas");
+                _mSpriteAtlas = go.GetComponent<UIAtlas>();
 
-                List<UISpriteData> tUISpriteDatasNew = new List<UISpriteData>();
-                if (tSpriteAtlasAsset != null)
+                List<UISpriteData> list = new List<UISpriteData>();
+                if (atlasAsset != null)
                 {
-                    foreach (EasyMotion2D.Sprite sprite in tSpriteAtlasAsset.sprites)
+                    foreach (EasyMotion2D.Sprite sprite in atlasAsset.sprites)
                     {
-                        UISpriteData tUISpriteData1 = new UISpriteData();
-                        tUISpriteData1.name = sprite.name;
-                        tUISpriteData1.x = (int)sprite.imageRect.x;
-                        tUISpriteData1.y = (int)sprite.imageRect.y;
-                        tUISpriteData1.width = (int)sprite.imageRect.width;
-                        tUISpriteData1.height = (int)sprite.imageRect.height;
-                        tUISpriteDatasNew.Add(tUISpriteData1);
+                        UISpriteData spriteData = new UISpriteData();
+                        spriteData.name = sprite.name;
+                        spriteData.x = (int)sprite.imageRect.x;
+                        spriteData.y = (int)sprite.imageRect.y;
+                        spriteData.width = (int)sprite.imageRect.width;
+                        spriteData.height = (int)sprite.imageRect.height;
+                        list.Add(spriteData);
                     }
                     // The NGUI atlas's sprite list is replaced with rectangles copied from the
                     // EasyMotion2D atlas, so both address the same sprite names and pixel areas.
-                    _mSpriteAtlas.spriteList = tUISpriteDatasNew;
+                    _mSpriteAtlas.spriteList = list;
                 }
             }
             return _mSpriteAtlas;

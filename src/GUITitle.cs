@@ -115,10 +115,10 @@ public class GUITitle : MonoBehaviour
         // and enters GameMain.
         if (this.mID_CheckDeviceID == (int)retTable["post_index"])
         {
-            Hashtable tHashtable2 = (Hashtable)MiniJSON.jsonDecode((string)retTable["ret_string"]);
-            if (tHashtable2["res_code"].ToString() == "1")
+            Hashtable retHash = (Hashtable)MiniJSON.jsonDecode((string)retTable["ret_string"]);
+            if (retHash["res_code"].ToString() == "1")
             {
-                OOWWW.Instance.mPlayerOpenID = (string)tHashtable2["player_openid"];
+                OOWWW.Instance.mPlayerOpenID = (string)retHash["player_openid"];
                 if (OOWWW.Instance.mPlayerOpenID == string.Empty)
                 {
                     Application.OpenURL("http://game-server.example/qq_device_login.php/?device_id=" + OOWWW.Instance.mDeviceID);
@@ -133,10 +133,10 @@ public class GUITitle : MonoBehaviour
         }
         else if (this.mID_CheckDevice2 == (int)retTable["post_index"])
         {
-            Hashtable tHashtable2 = (Hashtable)MiniJSON.jsonDecode((string)retTable["ret_string"]);
-            if (tHashtable2["res_code"].ToString() == "1")
+            Hashtable retHash = (Hashtable)MiniJSON.jsonDecode((string)retTable["ret_string"]);
+            if (retHash["res_code"].ToString() == "1")
             {
-                OOWWW.Instance.mPlayerOpenID = (string)tHashtable2["player_openid"];
+                OOWWW.Instance.mPlayerOpenID = (string)retHash["player_openid"];
                 if (OOWWW.Instance.mPlayerOpenID != string.Empty)
                 {
                     mID_Login = PostLogin();//玩家已经登陆，取得了player_openid

@@ -589,9 +589,9 @@ public class GameDataCenter
     }
 
 
-    public void AddMonster(OMonster monser)
+    public void AddMonster(OMonster monster)
     {
-        mSceneMonsterList.Add(monser);
+        mSceneMonsterList.Add(monster);
     }
 
     public void RemoveMonster(OMonster monster)

@@ -104,7 +104,7 @@ public class GameMainManager : MonoBehaviour {
 		}
 	}
 	int mID_GetFriend = -1;
-	int mID_GetMailLIst = -1;
+	int mID_GetMailList = -1;
 	float mSaveDelay = 0.0f;
 	bool mCanSave = true;
 	public Transform Sprite_Coin;
@@ -195,7 +195,7 @@ public class GameMainManager : MonoBehaviour {
 	}
 	public bool mCanUpdateSecond = true;
 	/// <summary>
-	/// A held mouse button raycasts every frame, so touched monsters and eggs get "OnToucing"
+	/// A held mouse button raycasts every frame, so touched monsters and eggs get "OnTouching"
 	/// repeatedly while the press lasts.
 	/// </summary>
 	void CheckTouching()
@@ -208,7 +208,7 @@ public class GameMainManager : MonoBehaviour {
 		    {  
 		    	if(hit.collider.GetComponent<MonsterLogic>() || hit.collider.GetComponent<MonsterEggLogic>())
 				{
-					hit.collider.SendMessage("OnToucing");
+					hit.collider.SendMessage("OnTouching");
 				}
 		    } 
 		}
@@ -222,7 +222,7 @@ public class GameMainManager : MonoBehaviour {
 		}
 		OOWWW.Instance.RequestPostLevel();
 		mID_GetFriend = OOWWW.Instance.RequestGetFriend();
-		mID_GetMailLIst = OOWWW.Instance.RequestMailList();
+		mID_GetMailList = OOWWW.Instance.RequestMailList();
 		UpdateUI();
 		if( Application.platform == RuntimePlatform.Android )
 		{
@@ -279,35 +279,35 @@ public class GameMainManager : MonoBehaviour {
 				// keeps the previous friends.
 				GameDataCenter.Instance.mNet_FriendList.Clear();
 				Hashtable retHash = (Hashtable)MiniJSON.jsonDecode((string)retTable["ret_string"]);
-				ArrayList FHTables = (ArrayList)retHash["friend_list"];
-				if(FHTables != null)
+				ArrayList retList = (ArrayList)retHash["friend_list"];
+				if(retList != null)
 				{
-					for(int i = 0; i < FHTables.Count; i++)
+					for(int i = 0; i < retList.Count; i++)
 					{
-						Hashtable fHash = (Hashtable)FHTables[i];
+						Hashtable fHash = (Hashtable)retList[i];
 						GameDataCenter.Instance.mNet_FriendList.Add(fHash);
 						OOWWW.Instance.DownLoadHead((string)fHash["player_openid"]);
 					}
 				}
 			}
-		}else if((int)retTable["post_index"] == mID_GetMailLIst)
+		}else if((int)retTable["post_index"] == mID_GetMailList)
 		{
 			if((int)retTable["post_state"] == 0)
 			{
 				Hashtable retHash = (Hashtable)MiniJSON.jsonDecode((string)retTable["ret_string"]);
 	    		if(retHash["res_code"].ToString() == "1")
 	    		{
-	    			ArrayList FHTables = (ArrayList)retHash["item_list"];
+	    			ArrayList retList = (ArrayList)retHash["item_list"];
 					// Mail is replaced only when res_code is 1, so an error reply leaves the old
 					// mail list in place.
 					GameDataCenter.Instance.mNet_MailList.Clear();
-					if(FHTables != null)
+					if(retList != null)
 					{
-						for(int i = 0; i < FHTables.Count; i++)
+						for(int i = 0; i < retList.Count; i++)
 						{
-							GameDataCenter.Instance.mNet_MailList.Add((Hashtable)FHTables[i]);
+							GameDataCenter.Instance.mNet_MailList.Add((Hashtable)retList[i]);
 						}
-						if(FHTables.Count > 0)
+						if(retList.Count > 0)
 						{
 							OOAudioPlayer.Instance.PlaySound("Sound_Click_RefreshMail");
 						}
@@ -339,7 +339,7 @@ public class GameMainManager : MonoBehaviour {
     		if(retHash["res_code"].ToString() == "1" && retHash["command"].ToString() == "101")
     		{
 				mID_GetFriend = OOWWW.Instance.RequestGetFriend();
-				mID_GetMailLIst = OOWWW.Instance.RequestMailList();
+				mID_GetMailList = OOWWW.Instance.RequestMailList();
     		}
 		}
 	}
@@ -418,12 +418,12 @@ public class GameMainManager : MonoBehaviour {
 		GameDataCenter.Instance.RemoveEgg(egg);
 		// Returning right after Remove is needed, because going on with foreach after changing the
 		// list would throw.
-		foreach(MonsterEggLogic ege in this.mEggList)
+		foreach(MonsterEggLogic eggLogic in this.mEggList)
 		{
-			if(ege.mEgg == egg)
+			if(eggLogic.mEgg == egg)
 			{
-				this.mEggList.Remove(ege);
-				GameObject.Destroy(ege.gameObject);
+				this.mEggList.Remove(eggLogic);
+				GameObject.Destroy(eggLogic.gameObject);
 				return;
 			}
 		}
@@ -557,7 +557,7 @@ public class GameMainManager : MonoBehaviour {
 		UpdateWaterTips();
 	}
 	
-	void UpdateOneSeccond()
+	void UpdateOneSecond()
 	{
 		GameDataCenter.Instance.UpdateMonster(1);
 		GameDataCenter.Instance.RefreshMonsters(DateTime.Now);
@@ -896,27 +896,27 @@ public class GameMainManager : MonoBehaviour {
 	
 	List<MonsterLogic> GetLiveMonster()
 	{
-		List<MonsterLogic> mlogics = new List<MonsterLogic>();
+		List<MonsterLogic> logics = new List<MonsterLogic>();
 		
 		foreach(MonsterLogic logic in this.mMonsterList)
 		{
 			// State 6 is excluded from talk candidates.
 			if(logic.mState != 6)
 			{
-				mlogics.Add(logic);
+				logics.Add(logic);
 			}
 		}
-		return mlogics;
+		return logics;
 	}
 	
 	public void ShowTalk()
 	{
 		Talking_Object = null;
-		List<MonsterLogic> mlogics = GetLiveMonster();
-		if(mlogics.Count > 0)
+		List<MonsterLogic> logics = GetLiveMonster();
+		if(logics.Count > 0)
 		{
-			MonsterLogic tm = mlogics[UnityEngine.Random.Range(0,mlogics.Count)];
-			Talking_Object = tm.gameObject;
+			MonsterLogic logic = logics[UnityEngine.Random.Range(0,logics.Count)];
+			Talking_Object = logic.gameObject;
 			
 			Label_Sprite_Talk.text = TableManager.GetTalk();
 			Invoke("HideTalk",5f);

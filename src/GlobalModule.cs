@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using EasyMotion2D;
 
-public partial class GlobalModule : MonoBehaviour
+public class GlobalModule : MonoBehaviour
 {
     /// <summary>
     /// Set by LoadScene and polled in Update; cleared once the load finishes so the loading panel
@@ -37,16 +37,16 @@ public partial class GlobalModule : MonoBehaviour
             // from the EasyMotion2D atlas, so both libraries address the same sprites by name.
             if (_mSpriteAtlas == null)
             {
-                SpriteAtlasAsset sprite = Resources.Load("EMSpriteAtlas") as SpriteAtlasAsset;
+                SpriteAtlasAsset atlasAsset = Resources.Load("EMSpriteAtlas") as SpriteAtlasAsset;
                 GameObject go = Resources.Load("NGUISpriteAtlas") as GameObject;
                 _mSpriteAtlas = go.GetComponent<UIAtlas>();
                 
                 List<UISpriteData> list = new List<UISpriteData>();
                 // Without the EasyMotion2D asset, the NGUI atlas keeps whatever sprite list it was
                 // saved with.
-                if (sprite != null)
+                if (atlasAsset != null)
                 {
-                    foreach (EasyMotion2D.Sprite s in sprite.sprites)
+                    foreach (EasyMotion2D.Sprite s in atlasAsset.sprites)
                     {
                         UISpriteData spriteData = new UISpriteData();
                         spriteData.name = s.name;

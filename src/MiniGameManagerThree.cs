@@ -202,11 +202,11 @@ public class MiniGameManagerThree : MonoBehaviour {
 	{
 		Vector3 start_position = new Vector3(0, 0, 0);
 		
-		System.Collections.Generic.List<Vector3> my_vector3 = new System.Collections.Generic.List<Vector3>();
+		System.Collections.Generic.List<Vector3> positions = new System.Collections.Generic.List<Vector3>();
 		
 		float current_width = 0;		
 		
-		my_vector3.Add(start_position);
+		positions.Add(start_position);
 		
 		if (isRight)
 		{
@@ -216,7 +216,7 @@ public class MiniGameManagerThree : MonoBehaviour {
 			{
 				float add_width = Random.Range(75, 150);			
 				current_width = current_width + add_width;			
-				my_vector3.Add(start_position + new Vector3(current_width, Random.Range(-100, 100), 0));			
+				positions.Add(start_position + new Vector3(current_width, Random.Range(-100, 100), 0));			
 			}
 		}
 		else
@@ -225,11 +225,11 @@ public class MiniGameManagerThree : MonoBehaviour {
 			{
 				float add_width = Random.Range(75, 150);			
 				current_width = current_width - add_width;			
-				my_vector3.Add(start_position + new Vector3(current_width, Random.Range(-100, 100), 0));			
+				positions.Add(start_position + new Vector3(current_width, Random.Range(-100, 100), 0));			
 			}
 		}
 		
-		return (my_vector3.ToArray());
+		return positions.ToArray();
 	}
 	
 	void OnBack()

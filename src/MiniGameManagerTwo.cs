@@ -74,7 +74,7 @@ public class MiniGameManagerTwo : MonoBehaviour {
 	int GetRandomEgg()
 	{
 		// Relative weights for eggs 1 to 8; lower-numbered eggs are more likely.
-		float[] egg_probablity = new float[8] {100, 80, 70, 60, 50, 40, 30, 20 };
+		float[] egg_probability = new float[8] {100, 80, 70, 60, 50, 40, 30, 20 };
 		
 		int egg_index = -1;
 		
@@ -85,20 +85,20 @@ public class MiniGameManagerTwo : MonoBehaviour {
 			// Each egg already given unlocks one more egg kind, capped at the eight weights.
 			int available_egg = Mathf.Min(8, mEggCount + 1);
 			
-			float total_probablity = 0;
+			float total_probability = 0;
 			
 			for (int i = 0; i < available_egg; i ++)
-				total_probablity += egg_probablity[i];
+				total_probability += egg_probability[i];
 			
 			// Worked example: with one egg already given, the total is 180, so egg 1 comes up
 			// about 100/180 of the time.
-			float result = Random.Range(0, total_probablity);
+			float result = Random.Range(0, total_probability);
 			
 			float temp_value = 0;
 			
 			for (int i = 0; i < available_egg; i ++)
 			{
-				temp_value += egg_probablity[i];
+				temp_value += egg_probability[i];
 				
 				if (result <= temp_value)						
 				{

@@ -97,7 +97,7 @@ public class MonsterEggLogic : MoveObject
         PlatformManager.UMengEvent("Born_Sprite", monster.GetMonsterData().mMonsterID.ToString() + "__" + monster.GetMonsterData().mName);
     }
 
-    void OnToucing()
+    void OnTouching()
     {
         
     }

@@ -21,7 +21,7 @@ public class MonsterLogic : MoveObject
 
     public EasyMotion2D.Sprite mSprite_Normal;
     public EasyMotion2D.Sprite mSprite_Amazing;
-    bool mIsinit = false;
+    bool mIsInit = false;
 
     bool hasPopCoin = false;
 
@@ -63,9 +63,9 @@ public class MonsterLogic : MoveObject
 
     void Init()
     {
-        if (!mIsinit)
+        if (!mIsInit)
         {
-            mIsinit = true;
+            mIsInit = true;
             MonsterSpriteGroup monSpriteGroup = Resources.Load("Sprites/Sprite_" + mMonster.mMonsterID.ToString(), typeof(MonsterSpriteGroup)) as MonsterSpriteGroup;
             mSprite_Normal = monSpriteGroup.mNormal;
             mSprite_Amazing = monSpriteGroup.mAmazing;
@@ -229,7 +229,7 @@ public class MonsterLogic : MoveObject
         
     }
 
-    void OnToucing()
+    void OnTouching()
     {
         if (mMainLogic.mGameMode == 2)
         {

@@ -62,9 +62,9 @@ public class OOAudioPlayer : MonoBehaviour
             // Found by object name the first time; the object is kept across scene loads by Awake.
             if (mInstance == null)
             {
-                GameObject tOOAudioPlayerObject = GameObject.Find("OOAudioPlayer");
+                GameObject audioPlayer = GameObject.Find("OOAudioPlayer");
                 
-                mInstance = tOOAudioPlayerObject.GetComponent<OOAudioPlayer>();
+                mInstance = audioPlayer.GetComponent<OOAudioPlayer>();
 
 
             }

@@ -43,9 +43,9 @@ public class OOWWW : MonoBehaviour
 			// object is created then.
 			if (mInstance == null)
 			{
-                GameObject tSomeObject = new GameObject();
-				tSomeObject.name = "__OOWWW";
-                mInstance = tSomeObject.AddComponent<OOWWW>();
+                GameObject go = new GameObject();
+				go.name = "__OOWWW";
+                mInstance = go.AddComponent<OOWWW>();
 			}
 			return mInstance;
 		}

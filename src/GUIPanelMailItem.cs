@@ -98,7 +98,7 @@ public class GUIPanelMailItem : MonoBehaviour {
 				{
 					if(itemID == (string)GameDataCenter.Instance.mNet_MailList[i]["item_id"])
 					{
-						item = (Hashtable)GameDataCenter.Instance.mNet_MailList[i];
+						item = GameDataCenter.Instance.mNet_MailList[i];
 						break;
 					}
 				}

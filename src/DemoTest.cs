@@ -68,7 +68,7 @@ public class DemoTest : MonoBehaviour {
         GameObject monsterObject = (GameObject)Resources.Load("MonsterAnimation");
         GameObject monsterChild = (GameObject)Instantiate(monsterObject);
         monsterChild.transform.parent = Panel_Parent;
-        monsterChild.transform.localScale = new Vector3(1, 1, 1);
+        monsterChild.transform.localScale = Vector3.one;
         // Integer Range, so positions are whole numbers from -200 to 199.
         monsterChild.transform.localPosition = new Vector3(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(-200, 200), 0);
         DemoMonster monster = monsterChild.GetComponent<DemoMonster>();
@@ -144,7 +144,7 @@ public class DemoTest : MonoBehaviour {
         GameObject monsterObject = (GameObject)Resources.Load("Label_Tips");
         GameObject monsterChild = (GameObject)Instantiate(monsterObject);
         monsterChild.transform.parent = Panel_Parent;
-        monsterChild.transform.localScale = new Vector3(1, 1, 1);
+        monsterChild.transform.localScale = Vector3.one;
         monsterChild.transform.localPosition = position;
 
         monsterChild.GetComponent<UILabel>().text = tipsString;

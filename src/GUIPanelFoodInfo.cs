@@ -37,7 +37,7 @@ public class GUIPanelFoodInfo : MonoBehaviour {
 	{
 		Sprite_Food.spriteName = "Food_food_" + mFoodID.ToString();
 		Sprite_Food.MakePixelPerfect();
-		Sprite_Food.transform.localScale = new Vector3(1,1,1);
+		Sprite_Food.transform.localScale = Vector3.one;
 		Label_Count.text = GameDataCenter.Instance.GetFoodCount(mFoodID).ToString();
 		Label_Money.text = TableManager.GetPrice("Food_" + mFoodID.ToString()).ToString();
 		// String table text holds literal backslash-n pairs, and these are turned into real line

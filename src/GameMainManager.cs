@@ -176,14 +176,14 @@ public class GameMainManager : MonoBehaviour {
 		UpdateUI();
 		GameObject obj = ResourceManager.CreateObject("MiniGame_3/Label_Pop_Coin");
 		obj.transform.parent = this.Panel_Pop;
-		obj.transform.localScale = new Vector3(1f,1f,1f);
+		obj.transform.localScale = Vector3.one;
 		Vector3 offset_pos = new Vector3(UnityEngine.Random.Range(-10,10),0,0);
 		obj.transform.localPosition = GetGoldPosition() + offset_pos;
 		TweenPosition.Begin(obj, 1f, offset_pos + GetGoldPosition() + new Vector3(0,20,0));
 		
 		obj.GetComponent<UILabel>().text = "+" + money.ToString();
 		this.Label_Money.transform.localScale = new Vector3(1.2f,1.2f,1f);
-		TweenScale.Begin(this.Label_Money.gameObject, 0.3f, new Vector3(1f,1f,1f));
+		TweenScale.Begin(this.Label_Money.gameObject, 0.3f, Vector3.one);
 		Destroy(obj,1f);
 		SaveData();
 	}
@@ -368,7 +368,7 @@ public class GameMainManager : MonoBehaviour {
 		GameObject temp = (GameObject)Resources.Load("Prefabs/MonsterSprite");
 		GameObject sprite = (GameObject)GameObject.Instantiate(temp);
 		sprite.transform.parent = this.Panel_Monsters;
-		sprite.transform.localScale = new Vector3(1f,1f,1f);
+		sprite.transform.localScale = Vector3.one;
 		sprite.transform.localPosition = new Vector3(x,y,0);
 		sprite.GetComponent<MonsterLogic>().mMonster = monster;
 		sprite.GetComponent<MonsterLogic>().mMainLogic = this;
@@ -379,7 +379,7 @@ public class GameMainManager : MonoBehaviour {
 		GameObject temp = (GameObject)Resources.Load("Prefabs/MonsterEgg");
 		GameObject sprite = (GameObject)GameObject.Instantiate(temp);
 		sprite.transform.parent = this.Panel_Monsters;
-		sprite.transform.localScale = new Vector3(1f,1f,1f);
+		sprite.transform.localScale = Vector3.one;
 		sprite.transform.localPosition = new Vector3(x,y,0);
 		sprite.GetComponent<MonsterEggLogic>().mEgg = egg;
 		sprite.GetComponent<MonsterEggLogic>().mMainLogic = this;
@@ -390,7 +390,7 @@ public class GameMainManager : MonoBehaviour {
 		GameObject temp = (GameObject)Resources.Load("Prefabs/Label_Tips");
 		GameObject sprite = (GameObject)GameObject.Instantiate(temp);
 		sprite.transform.parent =this.Panel_Pop;
-		sprite.transform.localScale = new Vector3(1f,1f,1f);	
+		sprite.transform.localScale = Vector3.one;	
 		sprite.transform.localPosition = vc3;
 		sprite.GetComponent<UILabel>().text = txt;
 		sprite.GetComponent<UILabel>().color = color;
@@ -401,7 +401,7 @@ public class GameMainManager : MonoBehaviour {
 		GameObject temp = (GameObject)Resources.Load("Prefabs/Sprite_Pop_Text");
 		GameObject sprite = (GameObject)GameObject.Instantiate(temp);
 		sprite.transform.parent =this.Panel_Pop;
-		sprite.transform.localScale = new Vector3(1f,1f,1f);	
+		sprite.transform.localScale = Vector3.one;	
 		sprite.transform.localPosition = vc3;
 		sprite.GetComponent<UISprite>().spriteName = txt;
 		GameObject.Destroy(sprite,2f);

@@ -36,7 +36,7 @@ public class HelpManager : MonoBehaviour
             // over, so one texel covers 2x2 units.
             mTexture_Mask = new Texture2D(385, 570);
             Texture_Mask.mainTexture = mTexture_Mask;
-            Texture_Mask.color = new Color(0, 0, 0);
+            Texture_Mask.color = Color.black;
             Texture_Mask.alpha = 0;
             Texture_Mask.width = 770;
             Texture_Mask.height = 1140;
@@ -125,7 +125,7 @@ public class HelpManager : MonoBehaviour
         else if (type == 4)
         {
             Label_Talk.transform.localPosition = new Vector3(-140, -110, 0);
-            Back_Talk.transform.localScale = new Vector3(1, 1, 1);
+            Back_Talk.transform.localScale = Vector3.one;
         }
     }
     private void HideTalk()
@@ -578,7 +578,7 @@ public class HelpManager : MonoBehaviour
     #region MaskRect
     private Rect mLastRect = new Rect(0, 0, 0, 0);
     private Color mAlpha0 = new Color(0, 0, 0, 0);
-    private Color mBlack = new Color(0, 0, 0, 1);
+    private Color mBlack = Color.black;
     private void HideMask()
     {
         Texture_Mask.alpha = 0;

@@ -109,7 +109,7 @@ public class MiniGameManagerOne : MonoBehaviour
 												  "delay", 0.5f,
 												  "islocal", true));
 		
-		Vector3[] path = new Vector3[]{new Vector3 (0, 0, 0), new Vector3 (0, -15.0f, 0), new Vector3 (0, 1500, 0)};
+		Vector3[] path = new Vector3[]{Vector3.zero, new Vector3 (0, -15.0f, 0), new Vector3 (0, 1500, 0)};
 		
 		iTween.MoveTo (Panel_Start, iTween.Hash (
 												"path", path, "movetopath", false,

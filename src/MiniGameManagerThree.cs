@@ -57,7 +57,7 @@ public class MiniGameManagerThree : MonoBehaviour {
 			mCurrentLevel = 1;
 		
 		Label_Cannon_Level.transform.localScale = new Vector3(1.3f, 1.3f, 1);
-		TweenScale.Begin(Label_Cannon_Level.gameObject, 0.2f, new Vector3(1, 1, 1));
+		TweenScale.Begin(Label_Cannon_Level.gameObject, 0.2f, Vector3.one);
 		
 		UpdateUI();
 	}
@@ -70,7 +70,7 @@ public class MiniGameManagerThree : MonoBehaviour {
 			mCurrentLevel = 9;
 			
 		Label_Cannon_Level.transform.localScale = new Vector3(1.3f, 1.3f, 1);
-		TweenScale.Begin(Label_Cannon_Level.gameObject, 0.2f, new Vector3(1, 1, 1));
+		TweenScale.Begin(Label_Cannon_Level.gameObject, 0.2f, Vector3.one);
 	
 		UpdateUI();
 	}
@@ -114,7 +114,7 @@ public class MiniGameManagerThree : MonoBehaviour {
 			
 			// The barrel jumps back 20 units and then tweens forward to show recoil.
 			Child_Cannon.transform.localPosition = new Vector3(0, -20, 0);
-			TweenPosition.Begin(Child_Cannon, 0.1f, new Vector3(0, 0, 0));
+			TweenPosition.Begin(Child_Cannon, 0.1f, Vector3.zero);
 			
 			GameObject new_bullet = (GameObject)Instantiate(Resources.Load("Prefabs/MiniGame_1/Mini_Bullet"));
 			new_bullet.transform.parent = Panel_Parent;
@@ -200,7 +200,7 @@ public class MiniGameManagerThree : MonoBehaviour {
 	
 	Vector3[] GetPositionList(bool isRight)
 	{
-		Vector3 start_position = new Vector3(0, 0, 0);
+		Vector3 start_position = Vector3.zero;
 		
 		System.Collections.Generic.List<Vector3> positions = new System.Collections.Generic.List<Vector3>();
 		
@@ -247,7 +247,7 @@ public class MiniGameManagerThree : MonoBehaviour {
 		GameObject pop_coin = (GameObject)Instantiate(Resources.Load("Prefabs/MiniGame_3/Sprite_Pop_Coin"));
 		
 		pop_coin.transform.parent = Panel_Parent;
-		pop_coin.transform.localScale = new Vector3(1, 1, 1);
+		pop_coin.transform.localScale = Vector3.one;
 		pop_coin.transform.localPosition = pos;
 		
 		// The coin dips 5 units and then flies to the gold counter in 1 s, matching the delay in
@@ -263,7 +263,7 @@ public class MiniGameManagerThree : MonoBehaviour {
 		GameObject pop_label = (GameObject)Instantiate(Resources.Load("Prefabs/MiniGame_3/Label_Pop_Coin"));
 		
 		pop_label.transform.parent = Panel_Parent;
-		pop_label.transform.localScale = new Vector3(1, 1, 1);
+		pop_label.transform.localScale = Vector3.one;
 		pop_label.transform.localPosition = pos;
 		TweenPosition.Begin(pop_label, 1, pos + new Vector3(0, 20, 0));
 		pop_label.GetComponent<UILabel>().text = money.ToString();
@@ -282,7 +282,7 @@ public class MiniGameManagerThree : MonoBehaviour {
 		GameObject pop_label = (GameObject)Instantiate(Resources.Load("Prefabs/MiniGame_3/Label_Pop_Coin"));
 		
 		pop_label.transform.parent = Panel_Parent;
-		pop_label.transform.localScale = new Vector3(1, 1, 1);
+		pop_label.transform.localScale = Vector3.one;
 		
 		Vector3 offset_pos = new Vector3(Random.Range(-10, 10), 0, 0);
 		

@@ -311,7 +311,7 @@ public class MiniGameManagerTwo : MonoBehaviour {
 			new_object = (GameObject)Instantiate(Resources.Load("Prefabs/MiniGame_1/Sprite_Mini_2"));
 			new_object.transform.parent = Panel_Parent;
 			new_object.transform.localPosition = new Vector3(9999, 9999, 0);
-			new_object.transform.localScale = new Vector3(1, 1, 1);
+			new_object.transform.localScale = Vector3.one;
 		
 			Object_Pool.Add(new_object);
 		}

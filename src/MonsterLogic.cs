@@ -292,7 +292,7 @@ public class MonsterLogic : MoveObject
         // The sprite is mirrored to face the way it is moving.
         if (mHSpeed > 0)
         {
-            mAnimation.transform.localScale = new Vector3(1, 1, 1);
+            mAnimation.transform.localScale = Vector3.one;
         }
         else
         {

@@ -35,7 +35,7 @@ public class MoveObject : MonoBehaviour
             // Anything outside the screen bounds is put back at the centre rather than clamped.
             if (Mathf.Abs(transform.localPosition.x) > AutoScale.mAutoWidth / 2 || Mathf.Abs(transform.localPosition.y) > AutoScale.mAutoHeight / 2)
             {
-                transform.localPosition = new Vector3(0, 0, 0);
+                transform.localPosition = Vector3.zero;
             }
 
         }

@@ -16,10 +16,10 @@ public class CMonsterManager{
     private CTheme mTheme;
     
     //================================================================符合條件普通物件
-    public CMonster [] mSatisfiedMonster_1;
+    public CMonster [] mSatisfiedNormalMonster;
     
     //================================================================符合條件特殊物件
-    public CMonster [] mSatisfiedMonster_2;
+    public CMonster [] mSatisfiedSpecialMonster;
 	
 	
 	private static CMonsterManager mInstance = null;
@@ -158,9 +158,9 @@ public class CMonsterManager{
     //=========================================================================刷新所有物件
     public void RefreshAllSatisfiedMonster()
     {
-        mSatisfiedMonster_1 = RefreshSatisfiedNormalMonster();
+        mSatisfiedNormalMonster = RefreshSatisfiedNormalMonster();
 
-        mSatisfiedMonster_2 = RefreshSatisfiedSpecialMonster();
+        mSatisfiedSpecialMonster = RefreshSatisfiedSpecialMonster();
     }
 
     //=========================================================================取得物件
@@ -181,7 +181,7 @@ public class CMonsterManager{
         string totalString = string.Empty;
         bool isMotherinSatisfiedList = false;
 
-        foreach(CMonster satisfiedMonster in mSatisfiedMonster_1)
+        foreach(CMonster satisfiedMonster in mSatisfiedNormalMonster)
         {
             totalRare += satisfiedMonster.mRare;
             totalString += totalRare.ToString() + "_"; 
@@ -221,7 +221,7 @@ public class CMonsterManager{
 
         float decideValue = 0.0f;
 
-        foreach (CMonster satisfiedMonster in mSatisfiedMonster_1)
+        foreach (CMonster satisfiedMonster in mSatisfiedNormalMonster)
         {
             decideValue += satisfiedMonster.mRare;
             if (maxRareValue <= decideValue)
@@ -244,7 +244,7 @@ public class CMonsterManager{
 
         string totalString = string.Empty;
 
-        foreach (CMonster satisfiedMonster in mSatisfiedMonster_1)
+        foreach (CMonster satisfiedMonster in mSatisfiedNormalMonster)
         {
             totalRare += satisfiedMonster.mRare;
             totalString += totalRare.ToString() + "_";
@@ -262,7 +262,7 @@ public class CMonsterManager{
 
         float decideValue = 0.0f;
 
-        foreach (CMonster satisfiedMonster in mSatisfiedMonster_1)
+        foreach (CMonster satisfiedMonster in mSatisfiedNormalMonster)
         {
             decideValue += satisfiedMonster.mRare;
             if (rndValue <= decideValue)
@@ -286,7 +286,7 @@ public class CMonsterManager{
         float totalRare = 0.0f;
         CMonster decideMonster = null;
 
-        foreach (CMonster satisfiedMonster in mSatisfiedMonster_2)
+        foreach (CMonster satisfiedMonster in mSatisfiedSpecialMonster)
         {
             totalRare += satisfiedMonster.mRare;
         }
@@ -295,7 +295,7 @@ public class CMonsterManager{
 
         float decideValue = 0.0f;
 
-        foreach (CMonster satisfiedMonster in mSatisfiedMonster_2)
+        foreach (CMonster satisfiedMonster in mSatisfiedSpecialMonster)
         {
             decideValue += satisfiedMonster.mRare;
             if (rndValue <= decideValue)
@@ -365,10 +365,10 @@ public class CMonsterManager{
         mSetMinute = setTime.Minute;
 		
 		//環境
-		mSatisfiedMonster_1 = GetThemeConditionSatisfiedMonster(mSetTheme);
+		mSatisfiedNormalMonster = GetThemeConditionSatisfiedMonster(mSetTheme);
 		
 		//限時寵物
-		mSatisfiedMonster_2 = GetConditionSatisfiedMonster(2);
+		mSatisfiedSpecialMonster = GetConditionSatisfiedMonster(2);
 	}
 	
     //======================================================================取得所有時間滿足條件的物件
@@ -428,7 +428,7 @@ public class CMonsterManager{
     public void SetTheme(int themeIndex)
     {
 		mSetTheme = themeIndex;
-        mSatisfiedMonster_1 = GetThemeConditionSatisfiedMonster(themeIndex);
+        mSatisfiedNormalMonster = GetThemeConditionSatisfiedMonster(themeIndex);
     }
 	
 }

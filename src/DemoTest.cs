@@ -38,7 +38,7 @@ public class DemoTest : MonoBehaviour {
         Label_Time.text = CMonsterManager.Instance.mSetHour.ToString() + ":" + CMonsterManager.Instance.mSetMinute.ToString();
 
         string s = string.Empty;
-        CMonster[] monsterList = CMonsterManager.Instance.mSatisfiedMonster_1;
+        CMonster[] monsterList = CMonsterManager.Instance.mSatisfiedNormalMonster;
         foreach (var monster in monsterList)
         {
             s += monster.mMonsterID.ToString() + "_";
@@ -97,15 +97,15 @@ public class DemoTest : MonoBehaviour {
     /// </summary>
     public void AddNormalRandom()
     {
-        CMonster[] satisfiedMonster_1 = CMonsterManager.Instance.mSatisfiedMonster_1;
+        CMonster[] satisfiedNormalMonster = CMonsterManager.Instance.mSatisfiedNormalMonster;
         float rareTotalCount = 0;
-        foreach (var monster in satisfiedMonster_1)
+        foreach (var monster in satisfiedNormalMonster)
         {
             rareTotalCount += monster.mRare;
         }
         float r = UnityEngine.Random.Range(0, rareTotalCount);
         float rareCount = 0;
-        foreach (var monster in satisfiedMonster_1)
+        foreach (var monster in satisfiedNormalMonster)
         {
             rareCount += monster.mRare;
             if ( r <= rareCount)

@@ -95,22 +95,22 @@ public class GameDataCenter
     {
         if (System.IO.File.Exists(mSavePath))
         {
-            string shaDataString = OOFormTools.ReadFileText(mSavePath);
+            string encryptedText = OOFormTools.ReadFileText(mSavePath);
             // The hash is taken from the encrypted text and kept in PlayerPrefs, so edits to the
             // file fail the check.
-            if (DeHack.MD5(shaDataString) == SaveFileMD5)
+            if (DeHack.MD5(encryptedText) == SaveFileMD5)
             {
-                mSaveData = OOFormArray.GetForm(DeHack.Decrypt(shaDataString));
+                mSaveData = OOFormArray.GetForm(DeHack.Decrypt(encryptedText));
                 InitData();
                 // The backup is only refreshed from a main file that has passed the check.
                 CopySaveData();
             }
             else if (System.IO.File.Exists(mCopySavePath))
             {
-                shaDataString = OOFormTools.ReadFileText(mCopySavePath);
-                if (DeHack.MD5(shaDataString) == CopyFileMD5)
+                encryptedText = OOFormTools.ReadFileText(mCopySavePath);
+                if (DeHack.MD5(encryptedText) == CopyFileMD5)
                 {
-                    mSaveData = OOFormArray.GetForm(DeHack.Decrypt(shaDataString));
+                    mSaveData = OOFormArray.GetForm(DeHack.Decrypt(encryptedText));
                     InitData();
                 }
                 else
@@ -225,10 +225,10 @@ public class GameDataCenter
         
         // The hash is stored after the write; if the app stops between the two, the next load
         // falls back to the backup.
-        string shaData = DeHack.Encrypt(mSaveData.ToString());
-        OOFormTools.WriteFileText(mSavePath, shaData);
+        string encryptedText = DeHack.Encrypt(mSaveData.ToString());
+        OOFormTools.WriteFileText(mSavePath, encryptedText);
 
-        SaveFileMD5 = DeHack.MD5(shaData);
+        SaveFileMD5 = DeHack.MD5(encryptedText);
         Debug.Log("Save...............Data........");
     }
 

@@ -608,16 +608,16 @@ public class GameMainManager : MonoBehaviour {
 	public void UpdateUI()
 	{
 		string allSprite = string.Empty;
-		if( CMonsterManager.Instance.mSatisfiedMonster_1 != null)
+		if( CMonsterManager.Instance.mSatisfiedNormalMonster != null)
 		{
 			
 		
-			foreach(CMonster monster in CMonsterManager.Instance.mSatisfiedMonster_1)
+			foreach(CMonster monster in CMonsterManager.Instance.mSatisfiedNormalMonster)
 			{
 				allSprite += monster.mMonsterID.ToString() + "_";
 			}
 			allSprite += "\n";
-			foreach(CMonster monster in CMonsterManager.Instance.mSatisfiedMonster_2)
+			foreach(CMonster monster in CMonsterManager.Instance.mSatisfiedSpecialMonster)
 			{
 				allSprite += monster.mMonsterID.ToString() + "_";
 			}

@@ -172,13 +172,13 @@ public class HelpManager : MonoBehaviour
         }
         GameObject go = GameObject.Find("IBtn_Water"); //原点在中间
         // Converts the button's world position into this object's local units, the same units
-        // SetMask and SetColider use.
+        // SetMask and SetCollider use.
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.15f, 0.2f, 0), OStringTable.GetString("Help_2"), 0);
         // The mask and click collider use the same rectangle, so only the highlighted area
         // advances the step.
         SetMask(new Rect(pos.x, pos.y + 20, 120, 150));
-        SetColider(new Rect(pos.x, pos.y + 20, 120, 150));
+        SetCollider(new Rect(pos.x, pos.y + 20, 120, 150));
     }
     private void Step_3()
     {
@@ -187,7 +187,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(0.1f, 0.1f, 0), OStringTable.GetString("Help_3"), 0);
         SetMask(new Rect(pos.x, pos.y, 70, 80));
-        SetColider(new Rect(pos.x, pos.y, 70, 80));
+        SetCollider(new Rect(pos.x, pos.y, 70, 80));
     }
     private void Step_4()
     {
@@ -195,7 +195,7 @@ public class HelpManager : MonoBehaviour
         HideMask();
         HideTalk();
         // A full-screen collider keeps taps away from the game while step 4 waits on its own.
-        SetColider(new Rect(0, 0, 770, 1140));
+        SetCollider(new Rect(0, 0, 770, 1140));
         mTick = 0;
     }
     private void Step_4_Update()
@@ -225,7 +225,7 @@ public class HelpManager : MonoBehaviour
     private void Step_5()
     {
         mHelpStep = 5;
-        SetColider(new Rect(0, 0, 770, 1140));
+        SetCollider(new Rect(0, 0, 770, 1140));
         SetMask(new Rect(770, 1140, 0, 0));
         // Assumes the egg has hatched by now; an empty monster list throws here.
         mFirstEgg = GameMainManager.Instance.mMonsterList[0].gameObject;
@@ -243,7 +243,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.15f, -0.1f), OStringTable.GetString("Help_7"), 4);
         SetMask(new Rect(pos.x, pos.y, 150, 100));
-        SetColider(new Rect(pos.x, pos.y, 150, 100));
+        SetCollider(new Rect(pos.x, pos.y, 150, 100));
 
         mFirstEgg.GetComponent<MonsterLogic>().enabled = true;
     }
@@ -255,7 +255,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(0.2f, -0.15f, 0), OStringTable.GetString("Help_8"), 3);
         SetMask(new Rect(pos.x, pos.y, 230, 130));
-        SetColider(new Rect(pos.x, pos.y, 230, 130));
+        SetCollider(new Rect(pos.x, pos.y, 230, 130));
     }
     private void Step_10()
     {
@@ -264,7 +264,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.1f, 0.1f, 0), OStringTable.GetString("Help_9"), 0);
         SetMask(new Rect(pos.x, pos.y, 150, 80));
-        SetColider(new Rect(pos.x, pos.y, 150, 80));
+        SetCollider(new Rect(pos.x, pos.y, 150, 80));
     }
     private void Step_11()
     {
@@ -275,7 +275,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.1f, -0.1f, 0), OStringTable.GetString("Help_10"), 0);
         SetMask(new Rect(pos.x, pos.y, 100, 100));
-        SetColider(new Rect(pos.x, pos.y, 100, 100));
+        SetCollider(new Rect(pos.x, pos.y, 100, 100));
     }
     private void Step_12()
     {
@@ -285,7 +285,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.1f, -0.1f, 0), OStringTable.GetString("Help_10"), 0);
         SetMask(new Rect(pos.x, pos.y, 100, 100));
-        SetColider(new Rect(pos.x, pos.y, 100, 100));
+        SetCollider(new Rect(pos.x, pos.y, 100, 100));
     }
     private void Step_13()
     {
@@ -295,7 +295,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(0.1f, 0.1f, 0), OStringTable.GetString("Help_11"), 0);
         SetMask(new Rect(pos.x, pos.y, 120, 150));
-        SetColider(new Rect(pos.x, pos.y, 120, 150));
+        SetCollider(new Rect(pos.x, pos.y, 120, 150));
     }
 
     private void Step_14()
@@ -306,7 +306,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(0.1f, 0.1f, 0), OStringTable.GetString("Help_12"), 0);
         SetMask(new Rect(pos.x, pos.y, 80, 80));
-        SetColider(new Rect(pos.x, pos.y, 80, 80));
+        SetCollider(new Rect(pos.x, pos.y, 80, 80));
     }
     private void Step_15()
     {
@@ -333,7 +333,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.1f, 0.1f, 0), OStringTable.GetString("Help_13"), 1);
         SetMask(new Rect(pos.x, pos.y, 100, 100));
-        SetColider(new Rect(pos.x, pos.y, 100, 100));
+        SetCollider(new Rect(pos.x, pos.y, 100, 100));
     }
     private void Step_17()
     {
@@ -363,7 +363,7 @@ public class HelpManager : MonoBehaviour
         SetMask(new Rect(pos.x, pos.y, 100, 100));
         // This step, Step_31, Step_32 and Step_34 use the same 770 by 1140 full-screen collider as
         // steps 4 and 5.
-        SetColider(new Rect(0, 0, 770, 1140));
+        SetCollider(new Rect(0, 0, 770, 1140));
     }
     private void Step_18()
     {
@@ -372,7 +372,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.1f, 0.1f, 0), OStringTable.GetString("Help_15"), 1);
         SetMask(new Rect(pos.x, pos.y, 100, 100));
-        SetColider(new Rect(pos.x, pos.y, 100, 100));
+        SetCollider(new Rect(pos.x, pos.y, 100, 100));
     }
     private void Step_19()
     {
@@ -382,7 +382,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.15f, -0.1f, 0), OStringTable.GetString("Help_16"), 0);
         SetMask(new Rect(pos.x, pos.y, 150, 100));
-        SetColider(new Rect(pos.x, pos.y, 150, 100));
+        SetCollider(new Rect(pos.x, pos.y, 150, 100));
     }
     private void Step_20()
     {
@@ -392,7 +392,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.15f, -0.1f, 0), OStringTable.GetString("Help_17"), 0);
         SetMask(new Rect(pos.x, pos.y, 150, 100));
-        SetColider(new Rect(pos.x, pos.y, 150, 100));
+        SetCollider(new Rect(pos.x, pos.y, 150, 100));
     }
     private void Step_21()
     {
@@ -404,14 +404,14 @@ public class HelpManager : MonoBehaviour
     {
         mHelpStep = 31;
         SetMask(new Rect(0, 0, 0, 0));
-        SetColider(new Rect(0, 0, 770, 1140));
+        SetCollider(new Rect(0, 0, 770, 1140));
         SetTalk(Vector3.zero, OStringTable.GetString("Help_31"), 0);
     }
     private void Step_32()
     {
         mHelpStep = 32;
         SetMask(new Rect(0, 0, 0, 0));
-        SetColider(new Rect(0, 0, 770, 1140));
+        SetCollider(new Rect(0, 0, 770, 1140));
         SetTalk(Vector3.zero, OStringTable.GetString("Help_32"), 0);
     }
     private void Step_33()
@@ -422,7 +422,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position) + new Vector3(15, 0, 0);
         SetTalk(go.transform.position + new Vector3(0f, 0.1f, 0), OStringTable.GetString("Help_33"), 0);
         SetMask(new Rect(pos.x, pos.y, 240, 80));
-        SetColider(new Rect(pos.x, pos.y, 240, 80));
+        SetCollider(new Rect(pos.x, pos.y, 240, 80));
     }
     private void Step_34()
     {
@@ -431,7 +431,7 @@ public class HelpManager : MonoBehaviour
         Vector3 pos = transform.InverseTransformPoint(go.transform.position);
         SetTalk(go.transform.position + new Vector3(-0.15f, -0.5f), OStringTable.GetString("Help_34"), 3);
         SetMask(new Rect(pos.x, pos.y, 600, 460));
-        SetColider(new Rect(0, 0, 770, 1140));
+        SetCollider(new Rect(0, 0, 770, 1140));
     }
 
 
@@ -569,7 +569,7 @@ public class HelpManager : MonoBehaviour
         }
     }
     #region Collider
-    private void SetColider(Rect colliderRect)
+    private void SetCollider(Rect colliderRect)
     {
         Collider_Next.GetComponent<BoxCollider>().center = new Vector3(colliderRect.x, colliderRect.y, 0);
         Collider_Next.GetComponent<BoxCollider>().size = new Vector3(colliderRect.width, colliderRect.height, 1);

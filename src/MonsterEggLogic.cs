@@ -39,11 +39,11 @@ public class MonsterEggLogic : MoveObject
     void ChangeBody(EasyMotion2D.Sprite spr)
     {
 
-        SpriteTransform lScaleTrans = mAnimation.GetComponent<EasyMotion2D.SpriteRenderer>().GetSpriteTransform("body");
+        SpriteTransform bodyTransform = mAnimation.GetComponent<EasyMotion2D.SpriteRenderer>().GetSpriteTransform("body");
 
-        if (lScaleTrans != null)
+        if (bodyTransform != null)
         {
-            lScaleTrans.overrideSprite = spr;
+            bodyTransform.overrideSprite = spr;
         }
     }
 

@@ -121,15 +121,15 @@ public class DataTests : GameTest
     {
         Center.SetTheme(1);
         Manager.RefreshAllSatisfiedMonster();
-        Assert.Equal(new[] { 1, 2, 3, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
-        Assert.Empty(Manager.mSatisfiedMonster_2);
+        Assert.Equal(new[] { 1, 2, 3, 7 }, Manager.mSatisfiedNormalMonster.Select(m => m.mMonsterID));
+        Assert.Empty(Manager.mSatisfiedSpecialMonster);
 
         AddMonsters(1, 1, 2);
         Center.mLevel = 3;
         Center.SetTheme(2);
         Manager.RefreshAllSatisfiedMonster();
-        Assert.Equal(new[] { 1, 3, 4, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
-        Assert.Equal(new[] { 5 }, Manager.mSatisfiedMonster_2.Select(m => m.mMonsterID));
+        Assert.Equal(new[] { 1, 3, 4, 7 }, Manager.mSatisfiedNormalMonster.Select(m => m.mMonsterID));
+        Assert.Equal(new[] { 5 }, Manager.mSatisfiedSpecialMonster.Select(m => m.mMonsterID));
     }
 
     [Fact]
@@ -139,15 +139,15 @@ public class DataTests : GameTest
         Manager.mSetHour = 19;
         Assert.True(bat.IsConditionSatisfied());
         Manager.SetTheme(3);
-        Assert.Equal(new[] { 1, 3, 4, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
+        Assert.Equal(new[] { 1, 3, 4, 7 }, Manager.mSatisfiedNormalMonster.Select(m => m.mMonsterID));
         Manager.mSetHour = 10;
         Assert.False(bat.IsConditionSatisfied());
         Manager.SetTime(new DateTime(2026, 1, 1, 10, 30, 0));
         Assert.Equal(30, Manager.mSetMinute);
-        Assert.Equal(new[] { 1, 4, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
-        Assert.Equal(new[] { 5, 6 }, Manager.mSatisfiedMonster_2.Select(m => m.mMonsterID));
+        Assert.Equal(new[] { 1, 4, 7 }, Manager.mSatisfiedNormalMonster.Select(m => m.mMonsterID));
+        Assert.Equal(new[] { 5, 6 }, Manager.mSatisfiedSpecialMonster.Select(m => m.mMonsterID));
         Manager.SetTheme(1);
-        Assert.Equal(new[] { 1, 2, 7 }, Manager.mSatisfiedMonster_1.Select(m => m.mMonsterID));
+        Assert.Equal(new[] { 1, 2, 7 }, Manager.mSatisfiedNormalMonster.Select(m => m.mMonsterID));
     }
 
     [Fact]

@@ -17,7 +17,7 @@ public class DemoTests : GameTest
         manager.SetTheme(1);
         Run(0.6f);
         Assert.Equal(manager.mSetHour + ":" + manager.mSetMinute, Text("Label_Time"));
-        Assert.Equal(string.Concat(manager.mSatisfiedMonster_1.Select(m => m.mMonsterID + "_")), Text("Label_CanPopMonster"));
+        Assert.Equal(string.Concat(manager.mSatisfiedNormalMonster.Select(m => m.mMonsterID + "_")), Text("Label_CanPopMonster"));
         Assert.Equal("Theme-1", Text("Label_Theme"));
     }
 

@@ -44,7 +44,7 @@ public class GUIPanelMiniGameGroup : MonoBehaviour {
 
 	void OnEnable()
 	{
-		if(mHeartCount < 3)
+		if(mHeartCount < MaxHeart)
 		{
 			GetTick();
 		}
@@ -91,15 +91,15 @@ public class GUIPanelMiniGameGroup : MonoBehaviour {
 	/// </summary>
 	void UpdateTick()
 	{
-		if(mHeartCount < 3)
+		if(mHeartCount < MaxHeart)
 		{
 			Label_Time.alpha = 1.0f;
 			TimeSpan timeSpan = System.DateTime.Now - mLastPlayTime;
-			int num = ResetTime - (int) timeSpan.TotalSeconds;
-			Label_Time.text = (num / 60) + ":" + num % 60;
+			int waitTime = ResetTime - (int) timeSpan.TotalSeconds;
+			Label_Time.text = (waitTime / 60) + ":" + waitTime % 60;
 			// At zero, one heart is added and the clock moves by exactly 600 seconds, so any
 			// overshoot is kept.
-			if(num <= 0)
+			if(waitTime <= 0)
 			{
 				mHeartCount ++;
 				mLastPlayTime = mLastPlayTime.AddSeconds(ResetTime);

@@ -152,12 +152,12 @@ public class TableManager {
 			{
 				themeTable.SetCurrentRow(i);
 				
-				CTheme monster = new CTheme();
-				monster.mThemeID = i;
-				monster.mThemeEnvironment = themeTable.GetString("environment");
-				monster.mUnlockLevel= themeTable.GetInt("unlock");
-				monster.mThemeInfo = OStringTable.GetString("Scene_Info_" + i.ToString());
-				mThemeDic[i] = monster;
+				CTheme theme = new CTheme();
+				theme.mThemeID = i;
+				theme.mThemeEnvironment = themeTable.GetString("environment");
+				theme.mUnlockLevel= themeTable.GetInt("unlock");
+				theme.mThemeInfo = OStringTable.GetString("Scene_Info_" + i.ToString());
+				mThemeDic[i] = theme;
 			}
 		}
 		if (mThemeDic.ContainsKey(themeIndex))

@@ -347,8 +347,7 @@ public class GameMainManager : MonoBehaviour {
 	void Init()
 	{	
 		InvokeRepeating("UpdateSecond",0f,1f);
-		GameDataCenter dataCenter = GameDataCenter.Instance;
-		SetThemeBG(dataCenter.mTheme);
+		SetThemeBG(GameDataCenter.Instance.mTheme);
 		UpdateUI();
 	}
 	void CreateScene()

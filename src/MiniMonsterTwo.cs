@@ -102,10 +102,9 @@ public class MiniMonsterTwo : MonoBehaviour {
 		{
 			mManager.CreateEgg(mSpriteID);
 			
-			int egg_index = mSpriteID;
 			
 			OEgg new_egg = new OEgg();
-			new_egg.mEggID = egg_index;
+			new_egg.mEggID = mSpriteID;
 			// The egg's mother is a random monster from the collect list, not the one caught.
 			new_egg.mMotherID = mManager.GetRandomMonster();	
 			new_egg.mPropertyString = "_Bag_";	

@@ -88,8 +88,7 @@ public class MonsterEggLogic : MoveObject
         // hatched creature.
         monster.mPropertyString = monster.mPropertyString + mEgg.mPropertyString;
         GameDataCenter.Instance.AddMonster(monster);
-        OMonster newMon = monster;
-        mMainLogic.mMonsterList.Add(mMainLogic.CreateMonster(newMon, transform.localPosition.x, transform.localPosition.y));
+        mMainLogic.mMonsterList.Add(mMainLogic.CreateMonster(monster, transform.localPosition.x, transform.localPosition.y));
         OOAudioPlayer.Instance.PlaySound("Sound_Touch");
         mMainLogic.PopEffectSmoke(transform.localPosition);
         // Saved at once so a hatch is not lost if the app closes.

@@ -44,12 +44,12 @@ public class GUITitle : MonoBehaviour
 
     public int PostLogin()
     {
-        Hashtable tTable = new Hashtable();
-        tTable["player_openid"] = OOWWW.Instance.mPlayerOpenID;
-        tTable["command"] = "101";
-        tTable["login_type"] = "1";
+        Hashtable hash = new Hashtable();
+        hash["player_openid"] = OOWWW.Instance.mPlayerOpenID;
+        hash["command"] = "101";
+        hash["login_type"] = "1";
 
-        return OOWWW.Instance.PostDataHash(tTable);//玩家已经登陆，取得了player_openid
+        return OOWWW.Instance.PostDataHash(hash);//玩家已经登陆，取得了player_openid
     }
 
 

@@ -485,24 +485,24 @@ public class MiniGameManagerOne : MonoBehaviour
 
 		
 		// 31 is the mother id used when the collection list is empty.
-		int arcIndex = 31;
+		int motherID = 31;
 		if (mCollectMonsterList.Length > 0)
 		{
 			int index = Random.Range(0, mCollectMonsterList.Length);
 			
-			arcIndex = mCollectMonsterList[index];
+			motherID = mCollectMonsterList[index];
 		}
 		
 		
 		int eggIndex = egg.GetComponent<MiniMonsterOne> ().mSpriteType - 100;
 		
-		OEgg _egg = new OEgg ();
-		_egg.mEggID = eggIndex;
-		_egg.mMotherID = arcIndex;
+		OEgg new_egg = new OEgg ();
+		new_egg.mEggID = eggIndex;
+		new_egg.mMotherID = motherID;
 		
-		_egg.mPropertyString = "_Game_";
+		new_egg.mPropertyString = "_Game_";
 		
-		GameDataCenter.Instance.AddEgg (_egg);
+		GameDataCenter.Instance.AddEgg (new_egg);
 		
 		CreateEgg (eggIndex);
 		
